@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ATKAttribute
+{
+	Physics = 1,
+	Magic = 2,
+	All = 3,
+}

@@ -1,0 +1,4 @@
+public class CountryData {
+	public string mCode = null;
+	public string mName = null;
+}

@@ -1,0 +1,8 @@
+/*
+ * Empty MonoBehaviour; attaching it adds no behavior.
+ */
+using UnityEngine;
+
+class IOSInAppManager : MonoBehaviour 
+{
+}

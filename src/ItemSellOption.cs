@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum ItemSellOption
+{
+	Sell			= 1,
+	Remove			= 2
+}

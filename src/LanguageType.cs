@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum LanguageType
+{
+	Korean		= 0,
+	English		= 1
+}

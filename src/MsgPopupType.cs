@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum MsgPopupType
+{
+	OK			= 1,
+	OKCancel	= 2,
+}

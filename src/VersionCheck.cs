@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VersionCheck : MonoBehaviour
+{
+	public string Version;
+	public string ServerVersion;
+}
