@@ -8,6 +8,7 @@ public enum DeckFilter
 	Female			= 3,
 	Human			= 4,
 	NotHuman		= 5,
+	None			= All,
 }
 
 public enum DeckType
@@ -17,6 +18,7 @@ public enum DeckType
 	ArenaDefence	= 2,
 	ArenaAttack		= 3,
 	DailyDungeon1	= 4,
+	Daily2			= DailyDungeon1,
 	DailyDungeon2	= 5,
 	DailyDungeon3	= 6,
 	DailyDungeon4	= 7,
@@ -63,4 +65,7 @@ public enum EffectWaveType
 	HPPotion01			= 2,
 	HPPotion02			= 3,
 	BossWarning			= 4,
+	WarningBoss			= BossWarning,
+	Claw_Hit_01			= 5,
+	EndOfEffectWaveType	= 6,
 }

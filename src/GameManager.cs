@@ -1415,7 +1415,7 @@ public class GameManager : MonoBehaviour {
 		Keep = 3,
 	}
 	
-	public void SetItemIcon( GameObject ItemGObj, Item oItem, SetItemIconEnableType eEnableType, float fAlpha = 1.0f )
+	public void SetItemIcon( GameObject ItemGObj, Item oItem, SetItemIconEnableType eEnableType = SetItemIconEnableType.Keep, float fAlpha = 1.0f )
 	{
 		Transform oTransform;
 		if ( eEnableType != SetItemIconEnableType.Keep ) {
@@ -1630,7 +1630,7 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	
-	public void ShowMsgPopup( MsgPopupType eMsgPopypType, string Msg, MsgPopupUI.ResultCallback OKCallback, MsgPopupUI.ResultCallback CancelCallback )
+	public void ShowMsgPopup( MsgPopupType eMsgPopypType, string Msg, MsgPopupUI.ResultCallback OKCallback = null, MsgPopupUI.ResultCallback CancelCallback = null )
 	{
 		GameObject MsgPopupPrefab = Resources.Load ( "UI/Prefab/MsgPopup" ) as GameObject;
 		GameObject MsgPopupGObj = ( GameObject ) Instantiate ( MsgPopupPrefab );
@@ -1639,7 +1639,7 @@ public class GameManager : MonoBehaviour {
 		PushUIPopup ( oMsgPopupUI, "Msg", false );
 	}
 
-	public void ShowMsgPopup( MsgPopupType eMsgPopypType, uint iLanguageStringCode, MsgPopupUI.ResultCallback OKCallback, MsgPopupUI.ResultCallback CancelCallback )
+	public void ShowMsgPopup( MsgPopupType eMsgPopypType, uint iLanguageStringCode, MsgPopupUI.ResultCallback OKCallback = null, MsgPopupUI.ResultCallback CancelCallback = null )
 	{
 		GameObject MsgPopupPrefab = Resources.Load ( "UI/Prefab/MsgPopup" ) as GameObject;
 		GameObject MsgPopupGObj = ( GameObject ) Instantiate ( MsgPopupPrefab );
@@ -2073,7 +2073,7 @@ public class GameManager : MonoBehaviour {
 		HidePopup();
 	}
 	
-	public void ShowItemPopup( Item oItem, int iIndex, ItemPopupType eItemPopypType, CharacterData oCharacterData, ItemPopupUI.EquipCallback deEquipCallback )
+	public void ShowItemPopup( Item oItem, int iIndex, ItemPopupType eItemPopypType, CharacterData oCharacterData = null, ItemPopupUI.EquipCallback deEquipCallback = null )
 	{
 		GameObject ItemPopupPrefab = Resources.Load ( "UI/Prefab/ItemPopup" ) as GameObject;
 		GameObject ItemPopupGObj = ( GameObject ) Instantiate ( ItemPopupPrefab );
@@ -2255,7 +2255,7 @@ public class GameManager : MonoBehaviour {
 		HidePopup();
 	}
 	
-	public void ShowWaitingPopup( string Msg, PacketType eWaitingPacketType, WaitingPacketData.EndCallback deEndCallback, WaitingPacketData.ErrorCallback deErrorCallback )
+	public void ShowWaitingPopup( string Msg, PacketType eWaitingPacketType, WaitingPacketData.EndCallback deEndCallback = null, WaitingPacketData.ErrorCallback deErrorCallback = null )
 	{
 		if ( mWaitingPopup ) {
 			Destroy ( mWaitingPopup );
@@ -2456,7 +2456,7 @@ public class GameManager : MonoBehaviour {
 		mMissionGroupTable.SetValue ( Name, iValue, eValueSetType );
 	}
 	
-	public void SendMissionValue( WaitingPacketData.EndCallback deEndCallback, WaitingPacketData.ErrorCallback deErrorCallback )
+	public void SendMissionValue( WaitingPacketData.EndCallback deEndCallback = null, WaitingPacketData.ErrorCallback deErrorCallback = null )
 	{
 		IDictionaryEnumerator it = mMissionTable.GetMissionDic().GetEnumerator();
 		int iChangeCount = 0;

@@ -4,12 +4,14 @@ public enum ItemType
 {
 	All					= -1,
 	None				= 0,
+	NONE				= None,
 	Equipment			= 1,
 	Material1			= 2,
 	Material2			= 3,
 	EnhanceStone		= 4,
 	ExpPotion			= 5,
 	Hearts				= 6,
+	Article				= 7,
 }
 
 public enum ItemPopupType

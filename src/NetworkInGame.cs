@@ -6,7 +6,7 @@ public class NetworkInGame : MonoBehaviour
 {
     string mStoreURL;
 
-    public static void AddSendPacket(PacketType ePacketType, object oSendPacket)
+    public static void AddSendPacket(PacketType ePacketType, object oSendPacket = null)
     {
         switch (ePacketType)
         {

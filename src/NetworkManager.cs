@@ -232,6 +232,10 @@ public class NetworkManager : NetworkSocket
 		mPacketSendQueue.Enqueue(oSendPacket);
 		
 	}
+	public void SendStreamPacket( short iPacketType, IPacketStream PacketStream ) { SendStreamPacket((ushort)iPacketType, PacketStream); }
+	public void SendClassPacket( short iPacketType, object Obj ) { SendClassPacket((ushort)iPacketType, Obj); }
+	public void SendStreamPayPacket( short iPacketType, IPacketStream PacketStream ) { SendStreamPayPacket((ushort)iPacketType, PacketStream); }
+	public void SendClassPayPacket( short iPacketType, object Obj ) { SendClassPayPacket((ushort)iPacketType, Obj); }
 	//-----------------------------------------------------------
 	// 서버로 Packet 보내기
 	//-----------------------------------------------------------

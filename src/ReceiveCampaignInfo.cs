@@ -1,0 +1,8 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
+public class ReceiveCampaignInfo
+{
+	public uint miCampaignPoint;
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
+public class ReceiveLinkPlatformUserId
+{
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 50)]
+	public string mUserId;
+	public byte mBResult;
+}

@@ -1,0 +1,13 @@
+// Stand-in for NGUI's UITexture: a widget showing a texture.
+using UnityEngine;
+
+public class UITexture : UIBasicSprite
+{
+	Texture mTexture;
+
+	public Texture mainTexture
+	{
+		get { return mTexture; }
+		set { mTexture = value; }
+	}
+}

@@ -1,0 +1,343 @@
+// Stand-in for the Unity player: loads the first scene, runs the frame loop, turns typed commands into clicks and keys, prints the screen.
+//
+// Usage: mono Player.exe [--data DIR] [--resources DIR] [--pace MS] [--version V]
+//   --data: Application.persistentDataPath (PlayerPrefs file too); --resources: where Table/*.bytes are;
+//   --pace: real milliseconds slept per frame (default 5) so network replies can arrive; --version: VersionCheck values.
+// Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
+// put it in double quotes, or leave it bare when the rest of the line tells where it ends.
+//   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
+//   press PATH METHOD [ARG] / release PATH METHOD [ARG]   the same, for press and release handlers
+//   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH
+//   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
+//   wait SECONDS              runs the frames of that many seconds
+//   screen                    prints the active UI: paths, components, label texts and sprite names
+//   quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	/// <summary>The first scene: its MainRootUI sends the game to "Login", and the login brings it back here.</summary>
+	public const string MAIN_SCENE = "Main";
+	const BindingFlags METHODS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	static int miPaceMs = 5;
+	static string mVersion = "1.0.0";
+	static Queue<string> mLineQueue = new Queue<string>();
+	static bool mbEndOfInput;
+
+	static int Main(string[] args)
+	{
+		for(int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if(args[i] == "--data")
+				Engine.PersistentDataPath = args[i + 1];
+			else if(args[i] == "--resources")
+				Engine.ResourcesRoot = args[i + 1];
+			else if(args[i] == "--pace")
+				miPaceMs = int.Parse(args[i + 1]);
+			else if(args[i] == "--version")
+				mVersion = args[i + 1];
+		}
+		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
+		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
+		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
+		Engine.RegisterScene(MAIN_SCENE, BuildMainScene);
+		Engine.RegisterScene("Login", BuildLoginScene);
+
+		new Thread(ReadInput) { IsBackground = true }.Start();
+		Engine.Start(MAIN_SCENE);
+		while(!Engine.QuitRequested)
+		{
+			string sLine = null;
+			bool bEnd = false;
+			lock(mLineQueue)
+			{
+				if(mLineQueue.Count > 0)
+					sLine = mLineQueue.Dequeue();
+				else
+					bEnd = mbEndOfInput;
+			}
+			if(bEnd)
+				break;
+			if(sLine != null)
+				Execute(sLine.Trim());
+			if(!Engine.QuitRequested)
+				Frame();
+		}
+		Engine.Quit();
+		Console.Out.Flush();
+		Environment.Exit(0);
+		return 0;
+	}
+
+	static void ReadInput()
+	{
+		string sLine;
+		while((sLine = Console.In.ReadLine()) != null)
+			lock(mLineQueue)
+				mLineQueue.Enqueue(sLine);
+		lock(mLineQueue)
+			mbEndOfInput = true;
+	}
+
+	static void Frame()
+	{
+		Engine.RunFrame();
+		if(miPaceMs > 0)
+			Thread.Sleep(miPaceMs);
+	}
+
+	#region Scenes
+	/// <summary>The main scene: the lobby UI under "UI Root" (MainRootUI finds its parts there) and the world objects.</summary>
+	static void BuildMainScene()
+	{
+		Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
+		Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
+		Engine.AddSceneObject("UI Root/HelpUI", typeof(HelpUI));
+		Engine.AddSceneObject("UI Root/HUDUI");
+		Engine.AddSceneObject("UI Root/ResourceUI", typeof(ResourceUI));
+		Engine.AddSceneObject("UI Root/FieldUI", typeof(FieldUI));
+		Engine.AddSceneObject("UI Root/LobbyUI", typeof(LobbyUI));
+		Engine.AddSceneObject("UI Root/PVPUI", typeof(PVPUI));
+		Engine.AddSceneObject("UI Root/PVEUI", typeof(PVEUI));
+		BuildWorld();
+	}
+
+	/// <summary>The login scene: launcher ("touch the screen"), login UI and the VersionCheck object.</summary>
+	static void BuildLoginScene()
+	{
+		Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
+		Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
+		Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
+		Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
+		Type oLoginUIType = typeof(LoginRootUI).Assembly.GetType("LoginUI");
+		Engine.AddSceneObject("UI Root/LoginUI", oLoginUIType == null ? new Type[0] : new Type[] { oLoginUIType });
+		VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
+		oVersionCheck.Version = mVersion;
+		oVersionCheck.ServerVersion = mVersion;
+		BuildWorld();
+	}
+
+	static void BuildWorld()
+	{
+		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
+		Engine.AddSceneObject("DirectionalLight", typeof(Light));
+		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
+	}
+	#endregion
+
+	#region Commands
+	static void Execute(string sLine)
+	{
+		if(sLine.Length == 0 || sLine[0] == '#')
+			return;
+		Console.WriteLine("> " + sLine);
+		int iSpace = sLine.IndexOf(' ');
+		string sCommand = iSpace < 0 ? sLine : sLine.Substring(0, iSpace);
+		string sRest = iSpace < 0 ? "" : sLine.Substring(iSpace + 1).Trim();
+		GameObject go;
+		string sAfter;
+		switch(sCommand)
+		{
+			case "click":
+			case "press":
+			case "release":
+				if(SplitPath(sRest, 1, out go, out sAfter))
+				{
+					string[] a = sAfter.Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+					if(a.Length == 0)
+						Console.WriteLine("usage: " + sCommand + " PATH METHOD [ARG]");
+					else
+						Call(go, a[0], a.Length > 1 ? a[1].Trim() : null);
+				}
+				break;
+			case "type":
+				if(SplitPath(sRest, 0, out go, out sAfter))
+					SetText(go, sAfter);
+				break;
+			case "key":
+				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), sRest, true));
+				break;
+			case "wait":
+				float fSeconds = float.Parse(sRest, CultureInfo.InvariantCulture);
+				for(float f = 0f; f < fSeconds - 1e-4f && !Engine.QuitRequested; f += Engine.FrameTime)
+					Frame();
+				break;
+			case "screen":
+				PrintScreen();
+				break;
+			case "quit":
+				Engine.Quit();
+				break;
+			default:
+				Console.WriteLine("unknown command: " + sCommand);
+				break;
+		}
+	}
+
+	/// <summary>The object at a path from the root objects, without making anything; active objects win over inactive ones of the same name.</summary>
+	static GameObject Resolve(string sPath)
+	{
+		string[] aPart = sPath.Trim('/').Split('/');
+		GameObject oFound = null;
+		foreach(GameObject oRoot in Engine.RootObjects)
+			if(oRoot.name == aPart[0])
+			{
+				Transform t = oRoot.transform;
+				for(int i = 1; i < aPart.Length && t != null; i++)
+				{
+					Transform oNext = null;
+					for(int c = 0; c < t.childCount; c++)
+						if(t.GetChild(c).name == aPart[i] && (oNext == null || (!oNext.gameObject.activeSelf && t.GetChild(c).gameObject.activeSelf)))
+							oNext = t.GetChild(c);
+					t = oNext;
+				}
+				if(t != null && (oFound == null || (!oFound.activeInHierarchy && t.gameObject.activeInHierarchy)))
+					oFound = t.gameObject;
+			}
+		return oFound;
+	}
+
+	/// <summary>Splits "PATH rest" where PATH is quoted or the longest run of words naming an object that leaves minAfter words.</summary>
+	static bool SplitPath(string sRest, int minAfter, out GameObject go, out string sAfter)
+	{
+		go = null;
+		sAfter = "";
+		if(sRest.StartsWith("\""))
+		{
+			int iEnd = sRest.IndexOf('"', 1);
+			if(iEnd > 0)
+			{
+				go = Resolve(sRest.Substring(1, iEnd - 1));
+				sAfter = sRest.Substring(iEnd + 1).Trim();
+			}
+		}
+		else
+		{
+			MatchCollection oWords = Regex.Matches(sRest, @"\S+");
+			for(int k = oWords.Count - minAfter; k >= 1 && go == null; k--)
+			{
+				Match m = oWords[k - 1];
+				go = Resolve(sRest.Substring(0, m.Index + m.Length));
+				if(go != null)
+					sAfter = sRest.Substring(m.Index + m.Length).Trim();
+			}
+		}
+		if(go == null)
+			Console.WriteLine("no object at: " + sRest);
+		return go != null;
+	}
+
+	/// <summary>Calls the method on the object's components, converting ARG to its parameter (a GameObject parameter takes a path, or the object itself).</summary>
+	static void Call(GameObject go, string sMethod, string sArg)
+	{
+		foreach(MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+			foreach(MethodInfo m in mb.GetType().GetMethods(METHODS))
+			{
+				ParameterInfo[] aParam = m.GetParameters();
+				if(m.Name != sMethod || aParam.Length > 1 || (aParam.Length == 0 && sArg != null)
+					|| (aParam.Length == 1 && sArg == null && aParam[0].ParameterType != typeof(GameObject)))
+					continue;
+				object[] aArg = null;
+				if(aParam.Length == 1)
+				{
+					Type t = aParam[0].ParameterType;
+					aArg = new object[] { t == typeof(GameObject) ? (sArg == null ? go : Resolve(sArg))
+						: t.IsEnum ? Enum.Parse(t, sArg, true) : Convert.ChangeType(sArg, t, CultureInfo.InvariantCulture) };
+				}
+				try
+				{
+					m.Invoke(mb, aArg);
+				}
+				catch(TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
+				return;
+			}
+		List<string> oNames = new List<string>();
+		foreach(Component c in go.GetComponents<Component>())
+			oNames.Add(c.GetType().Name);
+		Console.WriteLine("no method " + sMethod + (sArg == null ? "()" : "(ARG)") + " on " + Path(go) + " [" + string.Join(",", oNames.ToArray()) + "]");
+	}
+
+	/// <summary>Sets the text of the input field at the object: every component with a writable string "value" or "text" (a UILabel is added if none).</summary>
+	static void SetText(GameObject go, string sText)
+	{
+		bool bSet = false;
+		foreach(Component c in go.GetComponents<Component>())
+			foreach(string sProperty in new string[] { "value", "text" })
+			{
+				PropertyInfo p = c.GetType().GetProperty(sProperty, typeof(string));
+				if(p != null && p.CanWrite)
+				{
+					p.SetValue(c, sText, null);
+					bSet = true;
+				}
+			}
+		UILabel oLabel = bSet ? null : go.GetComponent<UILabel>();
+		if(oLabel != null)
+			oLabel.text = sText;
+		else if(!bSet)
+			Console.WriteLine("no input field at " + Path(go));
+	}
+
+	static string Path(GameObject go)
+	{
+		return go.transform.parent == null ? "/" + go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+	}
+
+	/// <summary>Prints each active object under the UI roots with its components, label texts and sprite names.</summary>
+	static void PrintScreen()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("=== screen: scene ").Append(Application.loadedLevelName).Append(", time ").Append(Time.time.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
+		List<string> oRoots = new List<string>();
+		foreach(GameObject go in Engine.RootObjects)
+			oRoots.Add(go.name + (go.activeSelf ? "" : " (inactive)"));
+		sb.Append("roots: ").Append(string.Join(", ", oRoots.ToArray())).Append('\n');
+		foreach(GameObject go in Engine.RootObjects)
+			if(go.activeSelf && (go.name == "UI Root" || go.GetComponents<UIRoot>().Length > 0))
+				PrintObject(go, sb);
+		sb.Append("===");
+		Console.WriteLine(sb.ToString());
+	}
+
+	static void PrintObject(GameObject go, StringBuilder sb)
+	{
+		if(!go.activeSelf)
+			return;
+		sb.Append(Path(go));
+		List<string> oNames = new List<string>();
+		foreach(Component c in go.GetComponents<Component>())
+			if(!(c is Transform))
+				oNames.Add(c.GetType().Name);
+		if(oNames.Count > 0)
+			sb.Append(" [").Append(string.Join(",", oNames.ToArray())).Append(']');
+		foreach(Component c in go.GetComponents<Component>())
+		{
+			string sText = ReadString(c, "text"), sSprite = ReadString(c, "spriteName");
+			if(!string.IsNullOrEmpty(sText))
+				sb.Append(" \"").Append(sText.Replace("\n", "\\n")).Append('"');
+			if(!string.IsNullOrEmpty(sSprite))
+				sb.Append(" sprite=").Append(sSprite);
+		}
+		sb.Append('\n');
+		for(int i = 0; i < go.transform.childCount; i++)
+			PrintObject(go.transform.GetChild(i).gameObject, sb);
+	}
+
+	static string ReadString(Component c, string sProperty)
+	{
+		PropertyInfo p = c.GetType().GetProperty(sProperty, typeof(string));
+		return p != null && p.CanRead ? (string)p.GetValue(c, null) : null;
+	}
+	#endregion
+}

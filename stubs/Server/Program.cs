@@ -1,0 +1,47 @@
+// Stand-in for the game's login/game/pay servers: start-up, the three listeners and the operator console.
+using System;
+using System.Threading;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		ServerSettings oSettings = ServerSettings.Parse(args);
+		if(oSettings == null)
+		{
+			Console.WriteLine("usage: Server.exe [--login-port N] [--game-port N] [--pay-port N] [--version V] [--block ID,ID...] [--maintenance]");
+			return 2;
+		}
+
+		ServerTables oTables = ServerTables.Load();
+		AccountStore oStore = new AccountStore(oSettings, oTables);
+		Dispatcher oDispatcher = new Dispatcher(oStore);
+		new LoginHandlers(oSettings, oStore, oTables).Register(oDispatcher);
+		new ListHandlers(oStore, oTables).Register(oDispatcher);
+
+		new Listener("login", oSettings.miLoginPort, false, oDispatcher).Start();
+		new Listener("game", oSettings.miGamePort, false, oDispatcher).Start();
+		new Listener("pay", oSettings.miPayPort, true, oDispatcher).Start();
+		Console.WriteLine("server: login 127.0.0.1:" + oSettings.miLoginPort + ", game :" + oSettings.miGamePort + ", pay :" + oSettings.miPayPort
+			+ (oSettings.mVersion != null ? ", version " + oSettings.mVersion : "") + (oSettings.mbMaintenance ? ", maintenance" : ""));
+
+		while(true)
+		{
+			string sLine = Console.ReadLine();
+			if(sLine == null)
+			{
+				Thread.Sleep(Timeout.Infinite);
+			}
+			sLine = sLine.Trim();
+			if(sLine == "quit")
+			{
+				Console.WriteLine("server: quit");
+				return 0;
+			}
+			if(sLine.Length > 0)
+			{
+				Console.WriteLine("server: unknown command: " + sLine);
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's BoxCollider: a plain Collider.
+namespace UnityEngine
+{
+	public class BoxCollider : Collider
+	{
+	}
+}

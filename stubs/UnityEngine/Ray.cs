@@ -1,0 +1,18 @@
+// Stand-in for Unity's Ray: an origin and a normalized direction.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		Vector3 mOrigin;
+		Vector3 mDirection;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			mOrigin = origin;
+			mDirection = direction.normalized;
+		}
+
+		public Vector3 origin { get { return mOrigin; } }
+		public Vector3 direction { get { return mDirection; } }
+	}
+}
