@@ -5,13 +5,11 @@ public class LoginHandlers
 {
 	ServerSettings mSettings;
 	AccountStore mStore;
-	ServerTables mTables;
 
-	public LoginHandlers(ServerSettings oSettings, AccountStore oStore, ServerTables oTables)
+	public LoginHandlers(ServerSettings oSettings, AccountStore oStore)
 	{
 		mSettings = oSettings;
 		mStore = oStore;
-		mTables = oTables;
 	}
 
 	public void Register(Dispatcher oDispatcher)

@@ -16,7 +16,7 @@ public static class Program
 		ServerTables oTables = ServerTables.Load();
 		AccountStore oStore = new AccountStore(oSettings, oTables);
 		Dispatcher oDispatcher = new Dispatcher(oStore);
-		new LoginHandlers(oSettings, oStore, oTables).Register(oDispatcher);
+		new LoginHandlers(oSettings, oStore).Register(oDispatcher);
 		new ListHandlers(oStore, oTables).Register(oDispatcher);
 
 		new Listener("login", oSettings.miLoginPort, false, oDispatcher).Start();
