@@ -976,10 +976,10 @@ public class GameManager : MonoBehaviour {
 		
 		if ( bEnable ) {
 			oUISprite.spriteName = "Btn_03_Green_Nor";
-			oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 1.0f );
+			if ( oUILabel ) oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 1.0f );
 		} else {
 			oUISprite.spriteName = "Btn_03_Inert";
-			oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 0.50f );
+			if ( oUILabel ) oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 0.50f );
 		}
 	}
 	

@@ -104,9 +104,13 @@ public class LobbyUI : MonoBehaviour
 		Macro.SetActive(mGameMenuListGObj, "ScrollView/Grid/TreasureBoxButton/NewSprite", oGM.mbFreeTreasureBox);
 	}
 	
+	/// <summary>
+	/// The user level from the user exp, then the user bar.
+	/// </summary>
 	public void UpdateUserData()
 	{
 		GameManager oGM = GameManager.Instance;
+		oGM.UpdateUserData();
 		GameObject UserLevelGObj = transform.FindChild("Top/UserLevelButton").gameObject;
 		Macro.UILabel(UserLevelGObj, "LevelLabel", "Lv." + oGM.miUserLevel);
 		Macro.UILabel(UserLevelGObj, "NameLabel", NetworkManager.Instance.mUserId);

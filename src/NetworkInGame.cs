@@ -339,7 +339,7 @@ public class NetworkInGame : MonoBehaviour
 
                 GameManager.Instance.ShowMsgPopup(MsgPopupType.OK, LM.NETWORK_BLOCK_USER, OKBlockUserMsg, null);
             }
-            else if (sErrorCode == (Int16)ErrorCode.NT_RESTART_NOTICE)
+            else if (sErrorCode == (Int16)ErrorCode.NT_RESTART_NOTICE || sErrorCode == (Int16)PacketError.SE_ACCOUNT_USERID_OVERLAP || sErrorCode == (Int16)PacketError.SE_LOGIN_REGID)
             {
                 GameManager.Instance.HideWaitingPopup((PacketType)errorPacketType, sErrorCode, GameManager.HideWaitingPopupCallbackType.Error);
             }

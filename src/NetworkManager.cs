@@ -121,8 +121,9 @@ public class NetworkManager : NetworkSocket
 		mPacketStream = new IPacketStream(4096);
 		mBaReceiveByte = new byte[8192];
 		
-		mServerIP = IPAddress.Parse("203.0.113.10");
-		miServerPort = 8000;
+		string[] aLoginServer = (Environment.GetEnvironmentVariable("LOGIN_SERVER") ?? "203.0.113.10:8000").Split(':');
+		mServerIP = IPAddress.Parse(aLoginServer[0]);
+		miServerPort = int.Parse(aLoginServer[1]);
 		mIPEP = new IPEndPoint( mServerIP, miServerPort );
 
 		mThread = new Thread(new ThreadStart(OnReceive));

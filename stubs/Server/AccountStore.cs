@@ -74,6 +74,12 @@ public class AccountStore
 		return oAccount;
 	}
 
+	public void Delete(Account oAccount)
+	{
+		mIdDic.Remove(oAccount.mUserId);
+		mIndexDic.Remove(oAccount.mInfo.miUserIndex);
+	}
+
 	/// <summary>A new hero at its open grade, level 1, with the skills that open at enhance 0 (as CharacterData.OpenSkill).</summary>
 	public ReceiveHero AddHero(Account oAccount, CharacterData oData)
 	{

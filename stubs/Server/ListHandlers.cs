@@ -54,10 +54,10 @@ public class ListHandlers
 		return new Reply(oRequest.mePacketType).Add(oDeck);
 	}
 
-	/// <summary>The first body byte is the RefType asked for; the reply repeats it, then the shop list or the shop items.</summary>
+	/// <summary>SendRefData names the RefType asked for; the reply repeats it, then the shop list or the shop items.</summary>
 	Reply RefData(Request oRequest, Account oAccount)
 	{
-		RefType eRefType = oRequest.mBaBody.Length > 0 ? (RefType)oRequest.mBaBody[0] : RefType.Shop;
+		RefType eRefType = (RefType)oRequest.Body<SendRefData>().mBType;
 		if(eRefType == RefType.Shop)
 		{
 			return new Reply(oRequest.mePacketType).AddByte((byte)eRefType).AddList(mTables.mRefShopList);

@@ -18,6 +18,8 @@ public static class Program
 		Dispatcher oDispatcher = new Dispatcher(oStore);
 		new LoginHandlers(oSettings, oStore).Register(oDispatcher);
 		new ListHandlers(oStore, oTables).Register(oDispatcher);
+		new AccountHandlers(oStore).Register(oDispatcher);
+		new HeroHandlers(oSettings, oStore).Register(oDispatcher);
 
 		new Listener("login", oSettings.miLoginPort, false, oDispatcher).Start();
 		new Listener("game", oSettings.miGamePort, false, oDispatcher).Start();
