@@ -692,6 +692,7 @@ public class Character : UnityEngine.MonoBehaviour
 				mPelvisTransform = oBodyTransform;
 			}
 		}
+		if (mPelvisTransform == null) { mPelvisTransform = transform; }	// blank model: no bones
 
 		UnityEngine.Collider[] oColliderList = GetComponentsInChildren<UnityEngine.Collider>();
 		mColliderList = new System.Collections.Generic.List<UnityEngine.Collider>();

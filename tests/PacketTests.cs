@@ -4,6 +4,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
+// The engine is one static world: its tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class PacketTests
 {
 	// Reads a request frame back as the server must: size, swapped key, RC4 of header + body + 69.

@@ -50,6 +50,8 @@ static class Program
 		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
 		Engine.RegisterScene(MAIN_SCENE, BuildMainScene);
 		Engine.RegisterScene("Login", BuildLoginScene);
+		for(int i = 1; i <= 13; i++)
+			Engine.RegisterScene(string.Format("Map{0:00}", i), BuildMapScene);
 
 		new Thread(ReadInput) { IsBackground = true }.Start();
 		Engine.Start(MAIN_SCENE);
@@ -98,7 +100,7 @@ static class Program
 	/// <summary>The main scene: the lobby UI under "UI Root" (MainRootUI finds its parts there) and the world objects.</summary>
 	static void BuildMainScene()
 	{
-		Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
+		Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI), typeof(GoogleIABEventListener));
 		Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
 		Engine.AddSceneObject("UI Root/HelpUI", typeof(HelpUI));
 		Engine.AddSceneObject("UI Root/HUDUI");
@@ -123,6 +125,14 @@ static class Program
 		oVersionCheck.Version = mVersion;
 		oVersionCheck.ServerVersion = mVersion;
 		BuildWorld();
+	}
+
+	/// <summary>A battle map (Map01-Map13; their models are not here): the "Map" root with one stage, the camera's side and the two teams' places.</summary>
+	static void BuildMapScene()
+	{
+		Engine.AddSceneObject("Map/StagePos/Stage01/FromPos").transform.position = new Vector3(-12f, 6f, 0f);
+		Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
+		Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
 	}
 
 	static void BuildWorld()

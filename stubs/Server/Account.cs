@@ -10,12 +10,38 @@ public class Account
 	public List<ReceiveHero> mHeroList = new List<ReceiveHero>();
 	public Dictionary<uint, int> mItemDic = new Dictionary<uint, int>();				// item code -> count
 	public Dictionary<short, ulong[]> mDeckDic = new Dictionary<short, ulong[]>();		// DeckType -> 5 hero indexes
+	public int miRewardKey;								// the field battle's reward key (BattleHandlers.FieldLoop) and its field
+	public short msRewardFieldLevel;
 	public Dictionary<uint, ReceiveMission> mMissionDic = new Dictionary<uint, ReceiveMission>();
 	public List<ReceiveMail> mMailList = new List<ReceiveMail>();
 	public DateTime mTreasureBox01ReloadTime;
 	public int miTreasureBox01RemainCount;
 	public DateTime mTreasureBox02ReloadTime;
 	public DateTime mTreasureBox03ReloadTime;
+	public DateTime mTreasureBox01CountTime;			// the day (second reset hour) the general box's free tries count for (ShopHandlers)
+	// The shops (ShopHandlers): the buy-once shops' items and reloads are those of mShopResetTime's day.
+	public DateTime mShopResetTime;
+	public Dictionary<uint, ReceiveShopItem> mShopDic = new Dictionary<uint, ReceiveShopItem>();	// buy-once shop code -> its items, each buyable or sold
+	public Dictionary<uint, int> mShopReloadDic = new Dictionary<uint, int>();					// buy-once shop code -> reloads
+	public uint miGuildCoin;
+	public DateTime mDailyResetTime;					// the last daily reset this account has had (MissionHandlers.DailyReset)
+	// The modes (ModeHandlers): the day counts below are those of the day that started at mModeDay.
+	public static List<Account> sAccountList = new List<Account>();		// every account made, for the arena and expedition opponents
+	public DateTime mModeDay;
+	public Dictionary<int, ReceiveCampaignHardStage> mHardStageDic = new Dictionary<int, ReceiveCampaignHardStage>();	// hard stage level -> today's battles
+	public ReceiveArenaInfo mArena = new ReceiveArenaInfo();			// wins, losses, points, recharges, coin (the rank is worked out)
+	public Account mArenaOpponent;										// the arena fight started and not yet ended
+	public byte[] mBaDailyDungeonPoint = new byte[6];					// day 2-7
+	public ReceiveDailyDungeonStart mDailyDungeonStart;				// the daily dungeon fight started, with its drops
+	public ReceiveExpeditionInfo mExpedition = new ReceiveExpeditionInfo();
+	public List<ReceiveExpeditionUser> mExpeditionUserList = new List<ReceiveExpeditionUser>();	// one opponent a castle, with its heroes' HP and SP
+	public List<List<ReceiveHero>> mExpeditionDeckList = new List<List<ReceiveHero>>();		// the castle opponents' heroes
+	public Dictionary<ulong, ReceiveExpeditionHeroHPSP> mExpeditionHeroDic = new Dictionary<ulong, ReceiveExpeditionHeroHPSP>();
+
+	public Account()
+	{
+		sAccountList.Add(this);
+	}
 
 	public int UserLevel
 	{

@@ -1,16 +1,18 @@
 // Stand-in for the game's login/game/pay servers: the lobby's changes to heroes, their items and skills, field-point recharges, the user icon and the debug day reset.
 using System;
-using System.Collections.Generic;
 
 public class HeroHandlers
 {
 	ServerSettings mSettings;
 	AccountStore mStore;
+	Dispatcher.Handler mdeModeRecharge;
 
-	public HeroHandlers(ServerSettings oSettings, AccountStore oStore)
+	/// <summary>deModeRecharge answers POINT_RECHARGE of the other kinds (hard-stage tries, arena points: ModeHandlers.PointRecharge).</summary>
+	public HeroHandlers(ServerSettings oSettings, AccountStore oStore, Dispatcher.Handler deModeRecharge = null)
 	{
 		mSettings = oSettings;
 		mStore = oStore;
+		mdeModeRecharge = deModeRecharge;
 	}
 
 	public void Register(Dispatcher oDispatcher)
@@ -244,10 +246,11 @@ public class HeroHandlers
 		SendPointRecharge oSend = oRequest.Body<SendPointRecharge>();
 		if(oSend.mBType != (byte)PointRechargeType.Field)
 		{
-			return Error(oRequest, PacketError.SE_REF_DATA_TYPE);
+			return mdeModeRecharge != null ? mdeModeRecharge(oRequest, oAccount) : Error(oRequest, PacketError.SE_REF_DATA_TYPE);
 		}
 		ReceiveLogin oInfo = oAccount.mInfo;
 		ReceiveServerValue oServerValue = mSettings.mServerValue;
+		MissionHandlers.DailyReset(oAccount, DateTime.Now, oServerValue);
 		oAccount.UpdateFieldPoint(DateTime.Now, oServerValue);
 		if(oSend.msValue == LobbyUI.RECHARGE_BY_AD)
 		{
@@ -287,22 +290,11 @@ public class HeroHandlers
 		return new Reply(oRequest.mePacketType);
 	}
 
-	/// <summary>Debug: today's counts start again (recharges, ads, daily cubic, attendance, shop reload) and the daily missions clear.</summary>
+	/// <summary>Debug: the day starts again now (recharges, ads, daily cubic, attendance, shop reload, daily missions; the modes' points at their next request).</summary>
 	Reply DebugResetDay(Request oRequest, Account oAccount)
 	{
-		ReceiveLogin oInfo = oAccount.mInfo;
-		oInfo.mBFieldPointRechargeCount = 0;
-		oInfo.mBAdDailyCount = 0;
-		oInfo.mBDailyCubicGetFlag = 0;
-		oInfo.mBDailyAttendanceFlag = 1;
-		oInfo.mBShopReloadFlag = 1;
-		foreach(MissionPackageData oPackage in Game.mMissionGroupTable.Get(0).mMisssionPackageDataList)
-		{
-			foreach(MissionData oMission in oPackage.mMissionDataList)
-			{
-				oAccount.mMissionDic.Remove(oMission.miCode);
-			}
-		}
+		MissionHandlers.DailyReset(oAccount, DateTime.Now, mSettings.mServerValue, true);
+		oAccount.mModeDay = DateTime.MinValue;
 		return new Reply(oRequest.mePacketType);
 	}
 }

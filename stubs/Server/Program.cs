@@ -19,7 +19,15 @@ public static class Program
 		new LoginHandlers(oSettings, oStore).Register(oDispatcher);
 		new ListHandlers(oStore, oTables).Register(oDispatcher);
 		new AccountHandlers(oStore).Register(oDispatcher);
-		new HeroHandlers(oSettings, oStore).Register(oDispatcher);
+		ModeHandlers oModeHandlers = new ModeHandlers(oSettings, oStore);
+		new HeroHandlers(oSettings, oStore, oModeHandlers.PointRecharge).Register(oDispatcher);
+		oModeHandlers.Register(oDispatcher);
+		new GuildHandlers(oSettings, oStore).Register(oDispatcher);
+		new ItemHandlers().Register(oDispatcher);
+		new MissionHandlers(oSettings, oStore).Register(oDispatcher);
+		new MailHandlers(oSettings).Register(oDispatcher);
+		new BattleHandlers(oSettings).Register(oDispatcher);
+		new ShopHandlers(oSettings, oStore, oTables).Register(oDispatcher);
 
 		new Listener("login", oSettings.miLoginPort, false, oDispatcher).Start();
 		new Listener("game", oSettings.miGamePort, false, oDispatcher).Start();
@@ -40,7 +48,11 @@ public static class Program
 				Console.WriteLine("server: quit");
 				return 0;
 			}
-			if(sLine.Length > 0)
+			if(sLine.StartsWith("mail "))
+			{
+				Console.WriteLine(MailHandlers.Command(oStore, sLine));
+			}
+			else if(sLine.Length > 0)
 			{
 				Console.WriteLine("server: unknown command: " + sLine);
 			}

@@ -1,5 +1,6 @@
-// Stand-in for Unity's AndroidJavaObject (the native device bridge): calls do nothing; "GetCountryCode" answers CountryCode.
+// Stand-in for Unity's AndroidJavaObject (the native device bridge): static calls are logged and kept in Calls; "GetCountryCode" answers CountryCode.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -7,6 +8,9 @@ namespace UnityEngine
 	{
 		/// <summary>The device's country code (UNITY_COUNTRY_CODE environment variable, default "kr").</summary>
 		public static string CountryCode = Environment.GetEnvironmentVariable("UNITY_COUNTRY_CODE") ?? "kr";
+
+		/// <summary>Every static call so far, "Class.Method(arg, arg)", as the device received them (read by tests).</summary>
+		public static readonly List<string> Calls = new List<string>();
 
 		protected readonly string mClassName;
 
@@ -17,6 +21,10 @@ namespace UnityEngine
 
 		public void CallStatic(string methodName, params object[] args)
 		{
+			string sCall = mClassName + "." + methodName + "(" + string.Join(", ", args) + ")";
+			lock(Calls)
+				Calls.Add(sCall);
+			Debug.Log("device: " + sCall);
 		}
 
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)

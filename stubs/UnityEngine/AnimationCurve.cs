@@ -9,6 +9,10 @@ namespace UnityEngine
 	{
 		List<Keyframe> mKeyList = new List<Keyframe>();
 
+		public AnimationCurve()
+		{
+		}
+
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			foreach (Keyframe oKey in keys)

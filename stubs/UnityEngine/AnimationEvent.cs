@@ -1,10 +1,11 @@
-// Stand-in for Unity's AnimationEvent: the parameters a clip event passes to the function it calls.
+// Stand-in for Unity's AnimationEvent: a clip event, the function it calls and the parameters it passes.
 namespace UnityEngine
 {
 	public sealed class AnimationEvent
 	{
+		public string functionName;
 		public float floatParameter;
 		public int intParameter;
-		public string stringParameter;
+		public string stringParameter = "";
 	}
 }

@@ -345,12 +345,15 @@ namespace UnityEngine
 		#endregion
 
 		#region Placeholders
-		/// <summary>Fills a script's null serialized references to engine objects with blank placeholders, as a prefab would hold them.</summary>
+		/// <summary>Fills a script's null serialized references to engine objects with blank placeholders, as a prefab would hold them,
+		/// and its null fields of serializable classes (e.g. AnimationCurve) with new empty ones, as Unity's serializer makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
 			foreach(FieldInfo f in SerializedFields(c.GetType(), false))
 				if(typeof(Object).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(c) == null)
 					f.SetValue(c, MakePlaceholder(f.FieldType, f.Name));
+				else if(f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+					f.SetValue(c, Activator.CreateInstance(f.FieldType));
 		}
 
 		/// <summary>A blank asset of the type: a prefab-made GameObject (with the component for component types) or a plain asset.</summary>

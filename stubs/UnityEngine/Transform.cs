@@ -64,8 +64,11 @@ namespace UnityEngine
 
 		public int childCount { get { return mChildList.Count; } }
 
+		/// <summary>The child at the index; under a scene- or prefab-made object the missing ones up to it are made as blank active placeholders named by their index.</summary>
 		public Transform GetChild(int index)
 		{
+			while(index >= mChildList.Count && gameObject.mbLoaded)
+				MakePlaceholderChild(mChildList.Count.ToString());
 			return mChildList[index];
 		}
 
@@ -108,18 +111,21 @@ namespace UnityEngine
 						break;
 					}
 				if(oNext == null && t.gameObject.mbLoaded)
-				{
-					GameObject go = new GameObject(sPart, false);
-					go.mbLoaded = true;
-					go.layer = t.gameObject.layer;
-					go.transform.SetParent(t, false);
-					oNext = go.transform;
-				}
+					oNext = t.MakePlaceholderChild(sPart);
 				if(oNext == null)
 					return null;
 				t = oNext;
 			}
 			return t;
+		}
+
+		Transform MakePlaceholderChild(string name)
+		{
+			GameObject go = new GameObject(name, false);
+			go.mbLoaded = true;
+			go.layer = gameObject.layer;
+			go.transform.SetParent(this, false);
+			return go.transform;
 		}
 
 		public Transform FindChild(string name)
