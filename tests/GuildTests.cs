@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,141 +10,16 @@ using Xunit;
 /// straight to the dispatcher stands for a user on another device.
 /// </summary>
 [Collection("Engine")]
-public class GuildTests : IDisposable
+public class GuildTests : GameSession
 {
-	string mDataRoot = Path.Combine(Path.GetTempPath(), "GuildTests-" + Guid.NewGuid().ToString("N"));
-	AccountStore mStore;
-	Dispatcher mDispatcher;
-
 	#region Server and game
-	/// <summary>The server as Program.Main makes it, taking at most iMaxMember members to a guild.</summary>
-	void StartServer(int iMaxMember)
-	{
-		ServerSettings oSettings = ServerSettings.Parse(new string[] { "--login-port", FreePort().ToString(), "--game-port", FreePort().ToString(), "--pay-port", FreePort().ToString() });
-		oSettings.mServerValue.miGuildMaxMemberCount = iMaxMember;
-		ServerTables oTables = ServerTables.Load();
-		mStore = new AccountStore(oSettings, oTables);
-		mDispatcher = new Dispatcher(mStore);
-		object[] aArg = { oSettings, mStore, oTables };
-		foreach(Type t in typeof(GuildHandlers).Assembly.GetTypes())
-		{
-			MethodInfo oRegister = t.GetMethod("Register", new Type[] { typeof(Dispatcher) });
-			if(!t.Name.EndsWith("Handlers") || oRegister == null)
-				continue;
-			ConstructorInfo oConstructor = t.GetConstructors()[0];
-			oRegister.Invoke(oConstructor.Invoke(Array.ConvertAll(oConstructor.GetParameters(), p => Array.Find(aArg, a => p.ParameterType.IsInstanceOfType(a)))), new object[] { mDispatcher });
-		}
-		new Listener("login", oSettings.miLoginPort, false, mDispatcher).Start();
-		new Listener("game", oSettings.miGamePort, false, mDispatcher).Start();
-		new Listener("pay", oSettings.miPayPort, true, mDispatcher).Start();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + oSettings.miLoginPort);
-	}
-
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
-	}
-
 	/// <summary>The game on the user's device up to the lobby (registering the first time), with the login's messages closed.</summary>
 	Account Login(string sUserId)
 	{
-		Engine.Quit();
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(mDataRoot, sUserId);
-		bool bRegister = !Directory.Exists(Engine.PersistentDataPath);
-		Directory.CreateDirectory(Engine.PersistentDataPath);
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = "1.0.0";
-			AddWorld();
-		});
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "touch the screen");
-		Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-		if(bRegister)
-		{
-			RunUntil(() => LoginRootUI.mUserIdInput != null, "the login screen");
-			LoginRootUI.mUserIdInput.text = sUserId;
-			Find("/UI Root").GetComponent<LoginRootUI>().ClickLoginButton();
-		}
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
+		EnterLobby(sUserId, Directory.Exists(Path.Combine(mDataRoot, sUserId)) ? null : sUserId);
 		WaitReplies();
 		CloseMsgs();
 		return mStore.Find(sUserId);
-	}
-
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 20f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
-
-	static void WaitReplies()
-	{
-		RunUntil(() => GameManager.Instance.mWaitingPacketDataList.Count == 0, "the replies");
-	}
-
-	static GameObject Find(string sPath)
-	{
-		string[] aPart = sPath.Trim('/').Split('/');
-		foreach(GameObject oRoot in Engine.RootObjects)
-		{
-			Transform t = oRoot.name == aPart[0] && oRoot.activeInHierarchy ? oRoot.transform : null;
-			for(int i = 1; i < aPart.Length && t != null; i++)
-			{
-				Transform oParent = t;
-				t = null;
-				for(int c = 0; c < oParent.childCount; c++)
-					if(oParent.GetChild(c).name == aPart[i] && oParent.GetChild(c).gameObject.activeInHierarchy)
-						t = oParent.GetChild(c);
-			}
-			if(t != null)
-				return t.gameObject;
-		}
-		return null;
-	}
-
-	static T Popup<T>(string sName) where T : Component
-	{
-		PopupUI oPopup = GameManager.Instance.GetTopUIPopup(sName);
-		return oPopup != null ? oPopup.GetComponent<T>() : null;
-	}
-
-	static string Label(Component oRoot, string sPath)
-	{
-		return oRoot.transform.FindChild(sPath).GetComponent<UILabel>().text;
 	}
 
 	/// <summary>Closes the message popups on top, returning their texts.</summary>
@@ -214,20 +85,12 @@ public class GuildTests : IDisposable
 		return (uint)iExp;
 	}
 
-	public void Dispose()
-	{
-		Engine.Quit();
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
-		if(Directory.Exists(mDataRoot))
-			Directory.Delete(mDataRoot, true);
-	}
 	#endregion
 
 	[Fact]
 	public void Job42_CreateSearchJoinAndTheirRefusals()
 	{
-		StartServer(2);
+		StartServer(o => o.mServerValue.miGuildMaxMemberCount = 2);
 		Account oAlice = Login("alice");
 		oAlice.mInfo.miCubic = 100;
 		Login("alice");
@@ -281,7 +144,7 @@ public class GuildTests : IDisposable
 	[Fact]
 	public void Job43_ViewWithdrawAndTheMastersManagement()
 	{
-		StartServer(30);
+		StartServer(o => o.mServerValue.miGuildMaxMemberCount = 30);
 		Account oAlice = Login("alice");
 		oAlice.mInfo.miCubic = 100;
 		Login("alice");

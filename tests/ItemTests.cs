@@ -1,10 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,85 +9,59 @@ using Xunit;
 /// the account its items before the game logs in with the stored id.
 /// </summary>
 [Collection("Engine")]
-public class ItemTests : IDisposable
+public class ItemTests : GameSession
 {
 	const string USER_ID = "itemtester";
 	const uint SWORD1 = 100000001, SWORD2 = 200000001, ORE = 700000101, SWORD_PIECE = 700000201, STONE = 700000301, POTION = 700000401, EQUIP_BOX = 700000901;
 
 	AppDomain mServerDomain;
 	ServerDomain mServer;
-	string mDataRoot = Path.Combine(Path.GetTempPath(), "ItemTests-" + Guid.NewGuid().ToString("N"));
 
 	#region Server in its own AppDomain
-	/// <summary>Runs in the server's AppDomain: Server.exe's own classes, set up as its Program does, reached by reflection.</summary>
+	/// <summary>Runs in the server's AppDomain: Server.exe's own classes, set up by GameSession as its Program does.</summary>
 	public class ServerDomain : MarshalByRefObject
 	{
-		object mStore;
+		AccountStore mStore;
 
-		public void Run(int iLoginPort, int iGamePort, int iPayPort)
+		public void Run()
 		{
-			Assembly oServer = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe"));
-			object oSettings = oServer.GetType("ServerSettings").GetMethod("Parse").Invoke(null, new object[] { new string[] {
-				"--login-port", iLoginPort.ToString(), "--game-port", iGamePort.ToString(), "--pay-port", iPayPort.ToString() } });
-			object oTables = oServer.GetType("ServerTables").GetMethod("Load").Invoke(null, null);
-			mStore = Activator.CreateInstance(oServer.GetType("AccountStore"), oSettings, oTables);
-			object oDispatcher = Activator.CreateInstance(oServer.GetType("Dispatcher"), mStore);
-			object[] aSetting = { oSettings, mStore, oTables };
-			foreach(Type t in oServer.GetTypes())
-			{
-				if(!t.Name.EndsWith("Handlers"))
-					continue;
-				ConstructorInfo oConstructor = t.GetConstructors()[0];
-				object[] aArg = Array.ConvertAll(oConstructor.GetParameters(), p => Array.Find(aSetting, o => p.ParameterType.IsInstanceOfType(o)));
-				t.GetMethod("Register").Invoke(oConstructor.Invoke(aArg), new object[] { oDispatcher });
-			}
-			int[] aPort = { iLoginPort, iGamePort, iPayPort };
-			for(int i = 0; i < 3; i++)
-			{
-				object oListener = Activator.CreateInstance(oServer.GetType("Listener"), new string[] { "login", "game", "pay" }[i], aPort[i], i == 2, oDispatcher);
-				oListener.GetType().GetMethod("Start").Invoke(oListener, null);
-			}
+			GameSession oSession = new GameSession();
+			oSession.StartServer();
+			mStore = oSession.mStore;
 		}
 
-		object Account(string sUserId)
+		Account Account(string sUserId)
 		{
-			object oAccount = mStore.GetType().GetMethod("Find").Invoke(mStore, new object[] { sUserId });
-			return oAccount ?? mStore.GetType().GetMethod("Create").Invoke(mStore, new object[] { sUserId });
-		}
-
-		T Field<T>(string sUserId, string sName)
-		{
-			object oAccount = Account(sUserId);
-			return (T)oAccount.GetType().GetField(sName).GetValue(oAccount);
+			return mStore.Find(sUserId) ?? mStore.Create(sUserId);
 		}
 
 		public void SetItem(string sUserId, uint iCode, int iCount)
 		{
-			lock(mStore) Field<Dictionary<uint, int>>(sUserId, "mItemDic")[iCode] = iCount;
+			lock(mStore) Account(sUserId).mItemDic[iCode] = iCount;
 		}
 
 		public int GetItem(string sUserId, uint iCode)
 		{
 			int iCount;
-			lock(mStore) Field<Dictionary<uint, int>>(sUserId, "mItemDic").TryGetValue(iCode, out iCount);
+			lock(mStore) Account(sUserId).mItemDic.TryGetValue(iCode, out iCount);
 			return iCount;
 		}
 
 		public uint GetGold(string sUserId)
 		{
-			lock(mStore) return Field<ReceiveLogin>(sUserId, "mInfo").miGold;
+			lock(mStore) return Account(sUserId).mInfo.miGold;
 		}
 
 		public uint GetHeroExp(string sUserId)
 		{
-			lock(mStore) return Field<ReceiveLogin>(sUserId, "mInfo").miHeroExp;
+			lock(mStore) return Account(sUserId).mInfo.miHeroExp;
 		}
 
 		public void SetInfo(string sUserId, uint iGold, short sClearNormalFieldLevel)
 		{
 			lock(mStore)
 			{
-				ReceiveLogin oInfo = Field<ReceiveLogin>(sUserId, "mInfo");
+				ReceiveLogin oInfo = Account(sUserId).mInfo;
 				oInfo.miGold = iGold;
 				oInfo.msClearNormalFieldLevel = sClearNormalFieldLevel;
 			}
@@ -100,47 +69,32 @@ public class ItemTests : IDisposable
 
 		public ulong GetHeroIndex(string sUserId, int iHero)
 		{
-			lock(mStore) return Field<List<ReceiveHero>>(sUserId, "mHeroList")[iHero].mlHeroIndex;
+			lock(mStore) return Account(sUserId).mHeroList[iHero].mlHeroIndex;
 		}
 
 		public uint[] GetEquip(string sUserId, int iHero)
 		{
-			lock(mStore) return Field<List<ReceiveHero>>(sUserId, "mHeroList")[iHero].miaEquipItemCode;
+			lock(mStore) return Account(sUserId).mHeroList[iHero].miaEquipItemCode;
 		}
 
 		public void SetEquip(string sUserId, int iHero, int iSlot, uint iCode)
 		{
-			lock(mStore) Field<List<ReceiveHero>>(sUserId, "mHeroList")[iHero].miaEquipItemCode[iSlot] = iCode;
+			lock(mStore) Account(sUserId).mHeroList[iHero].miaEquipItemCode[iSlot] = iCode;
 		}
-	}
-
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
 	}
 
 	void StartServer()
 	{
 		mServerDomain = AppDomain.CreateDomain("Server", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
 		mServer = (ServerDomain)mServerDomain.CreateInstanceAndUnwrap(typeof(ServerDomain).Assembly.FullName, typeof(ServerDomain).FullName);
-		int iLoginPort = FreePort();
-		mServer.Run(iLoginPort, FreePort(), FreePort());
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + iLoginPort);
+		mServer.Run();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		Engine.Quit();
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
+		base.Dispose();
 		if(mServerDomain != null)
 			AppDomain.Unload(mServerDomain);
-		if(Directory.Exists(mDataRoot))
-			Directory.Delete(mDataRoot, true);
 	}
 	#endregion
 
@@ -148,83 +102,16 @@ public class ItemTests : IDisposable
 	/// <summary>The game started on a device that holds USER_ID, logged in to the lobby, the sign-in link message closed.</summary>
 	void LogIn()
 	{
-		Engine.Quit();
-		Engine.Reset();
-		Engine.PersistentDataPath = mDataRoot;
-		Directory.CreateDirectory(mDataRoot);
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = "1.0.0";
-			AddWorld();
-		});
-		GameManager.SetRegistryUserId(USER_ID);
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "touch the screen");
-		Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
+		EnterLobby("", null, USER_ID);
 		RunUntil(() => Top<MsgPopupUI>() != null, "the sign-in link message");
 		Top<MsgPopupUI>().ClickOKButton();
 		RunUntil(() => Top<PopupUI>() == null, "the message to close");
 	}
 
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 20f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
-
 	/// <summary>Frames until every reply has come (no waiting popup).</summary>
-	static void WaitReplies()
+	new static void WaitReplies()
 	{
 		RunUntil(() => Find("/UI Root/WaitingPopup(Clone)") == null, "the replies");
-	}
-
-	static GameObject Find(string sPath)
-	{
-		string[] aPart = sPath.Trim('/').Split('/');
-		foreach(GameObject oRoot in Engine.RootObjects)
-		{
-			Transform t = oRoot.name == aPart[0] && oRoot.activeInHierarchy ? oRoot.transform : null;
-			for(int i = 1; i < aPart.Length && t != null; i++)
-			{
-				Transform oParent = t;
-				t = null;
-				for(int c = 0; c < oParent.childCount; c++)
-					if(oParent.GetChild(c).name == aPart[i] && oParent.GetChild(c).gameObject.activeInHierarchy)
-						t = oParent.GetChild(c);
-			}
-			if(t != null)
-				return t.gameObject;
-		}
-		return null;
 	}
 
 	static string Label(string sPath)

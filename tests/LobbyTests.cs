@@ -18,9 +18,7 @@ public class LobbyTests
 		Engine.RegisterScene("Main", delegate {
 			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
 			Engine.AddSceneObject("UI Root/LobbyUI", typeof(LobbyUI));
-			Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-			Engine.AddSceneObject("DirectionalLight", typeof(Light));
-			Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
+			GameSession.AddWorld();
 		});
 		GameManager oGM = GameManager.Instance;
 		NetworkManager.Instance.enabled = false;	// no server: requests stay queued

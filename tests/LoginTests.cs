@@ -1,8 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,121 +7,9 @@ using Xunit;
 /// free loopback ports (LOGIN_SERVER points the client at it) and each "device" a PlayerPrefs folder of its own.
 /// </summary>
 [Collection("Engine")]
-public class LoginTests : IDisposable
+public class LoginTests : GameSession
 {
-	Process mServer;
-	string mServerArgs;
-	string mDataRoot = Path.Combine(Path.GetTempPath(), "LoginTests-" + Guid.NewGuid().ToString("N"));
-
-	#region Server and game
-	void StartServer(string sExtraArgs = "")
-	{
-		if(mServerArgs == null)
-			mServerArgs = "--login-port " + FreePort() + " --game-port " + FreePort() + " --pay-port " + FreePort() + " " + sExtraArgs;
-		ProcessStartInfo oInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe") + "\" " + mServerArgs);
-		oInfo.UseShellExecute = false;
-		oInfo.RedirectStandardInput = true;
-		oInfo.RedirectStandardOutput = true;
-		mServer = Process.Start(oInfo);
-		string sLine;
-		while((sLine = mServer.StandardOutput.ReadLine()) != null && !sLine.StartsWith("server: login "))
-		{
-		}
-		Assert.NotNull(sLine);
-		mServer.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + mServerArgs.Split(' ')[1]);
-	}
-
-	void StopServer()
-	{
-		if(mServer != null && !mServer.HasExited)
-		{
-			mServer.Kill();
-			mServer.WaitForExit();
-		}
-	}
-
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
-	}
-
-	/// <summary>A fresh start of the game on a device (its PlayerPrefs folder), up to "touch the screen".</summary>
-	void StartGame(string sDevice, string sVersion = "1.0.0")
-	{
-		Engine.Quit();
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(mDataRoot, sDevice);
-		Directory.CreateDirectory(Engine.PersistentDataPath);
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = sVersion;
-			AddWorld();
-		});
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "touch the screen");
-	}
-
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	/// <summary>Frames at the Player's pace (network replies arrive between them) until the condition holds.</summary>
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 20f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
-
-	/// <summary>The active object at the path, found without making placeholders.</summary>
-	static GameObject Find(string sPath)
-	{
-		string[] aPart = sPath.Trim('/').Split('/');
-		foreach(GameObject oRoot in Engine.RootObjects)
-		{
-			Transform t = oRoot.name == aPart[0] && oRoot.activeInHierarchy ? oRoot.transform : null;
-			for(int i = 1; i < aPart.Length && t != null; i++)
-			{
-				Transform oParent = t;
-				t = null;
-				for(int c = 0; c < oParent.childCount; c++)
-					if(oParent.GetChild(c).name == aPart[i] && oParent.GetChild(c).gameObject.activeInHierarchy)
-						t = oParent.GetChild(c);
-			}
-			if(t != null)
-				return t.gameObject;
-		}
-		return null;
-	}
-
+	#region Popups
 	static MsgPopupUI FindMsg(string sText)
 	{
 		GameObject oRoot = Find("/UI Root");
@@ -144,37 +28,12 @@ public class LoginTests : IDisposable
 		return FindMsg(sText);
 	}
 
-	static void Touch()
-	{
-		Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-	}
-
-	static void Register(string sUserId)
-	{
-		LoginRootUI.mUserIdInput.text = sUserId;
-		Find("/UI Root").GetComponent<LoginRootUI>().ClickLoginButton();
-	}
-
-	static void WaitLobby()
-	{
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
-	}
-
-	public void Dispose()
-	{
-		Engine.Quit();
-		Engine.Reset();
-		StopServer();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
-		if(Directory.Exists(mDataRoot))
-			Directory.Delete(mDataRoot, true);
-	}
 	#endregion
 
 	[Fact]
 	public void Job2_RegisterLogInAgainAndIdMessages()
 	{
-		StartServer();
+		StartServerProcess();
 		StartGame("A");
 		Touch();
 		Register("al!ce");
@@ -198,7 +57,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void Job3_LinkPlatformThenSwitchToTheLinkedAccount()
 	{
-		StartServer();
+		StartServerProcess();
 		StartGame("A");
 		Touch();
 		Register("alice");
@@ -237,14 +96,14 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void Job5_NetworkErrorRestartsToLogin()
 	{
-		StartServer();
+		StartServerProcess();
 		StartGame("A");
 		Touch();
 		Register("dave");
 		WaitLobby();
 
-		StopServer();
-		StartServer();
+		StopServerProcess();
+		StartServerProcess();
 		GameManager.Instance.mfServerCheckTime = 0f;
 		WaitMsg(LM.GetMsg(LM.NETWORK_ERROR_RESTART) + "(" + (int)PacketError.SE_UIDX_ERR + ")").ClickOKButton();
 		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "the restart");
@@ -258,7 +117,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void Job6_RefusalsShowTheirPopups()
 	{
-		StartServer("--version 2.0.0 --block carol --maintenance");
+		StartServerProcess("--version 2.0.0 --block carol --maintenance");
 		StartGame("A", "1.0.0");
 		Touch();
 		Register("dave");

@@ -135,6 +135,8 @@ public class ModeTests : IDisposable
 	{
 		int iHave = GameManager.Instance.miCubic;
 		mServer.StandardInput.WriteLine("mail " + sUserId + " cubic " + iCubic);
+		mServer.StandardInput.Flush();
+		System.Threading.Thread.Sleep(300);	// the server's console thread takes the line
 		GameManager.Instance.ShowMailPopup();
 		RunUntilAnswered();
 		Popup<MailPopupUI>("Mail").ClickGetAllMailItem();

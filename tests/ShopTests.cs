@@ -1,9 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,85 +7,15 @@ using Xunit;
 /// process on free loopback ports, so that a test may put its own store and receipt check in place of the stand-ins'.
 /// </summary>
 [Collection("Engine")]
-public class ShopTests : IDisposable
+public class ShopTests : GameSession
 {
-	string mDataRoot = Path.Combine(Path.GetTempPath(), "ShopTests-" + Guid.NewGuid().ToString("N"));
-	AccountStore mStore;
 	ShopHandlers mShop;
 
 	#region Server and game
-	/// <summary>The server as Program.Main makes it: every *Handlers class of the server, given what its constructor takes.</summary>
-	void StartServer()
+	/// <summary>The game on its device to the lobby: registered as sUserId, or logged in again.</summary>
+	void LogIn(string sUserId, bool bRegister)
 	{
-		ServerSettings oSettings = ServerSettings.Parse(new string[] { "--login-port", FreePort().ToString(), "--game-port", FreePort().ToString(), "--pay-port", FreePort().ToString() });
-		ServerTables oTables = ServerTables.Load();
-		mStore = new AccountStore(oSettings, oTables);
-		Dispatcher oDispatcher = new Dispatcher(mStore);
-		object[] aArg = { oSettings, mStore, oTables };
-		foreach(Type t in typeof(ShopHandlers).Assembly.GetTypes())
-		{
-			MethodInfo oRegister = t.GetMethod("Register", new Type[] { typeof(Dispatcher) });
-			if(!t.Name.EndsWith("Handlers") || oRegister == null)
-				continue;
-			ConstructorInfo oConstructor = t.GetConstructors()[0];
-			object oHandlers = oConstructor.Invoke(Array.ConvertAll(oConstructor.GetParameters(), p => Array.Find(aArg, a => p.ParameterType.IsInstanceOfType(a))));
-			oRegister.Invoke(oHandlers, new object[] { oDispatcher });
-			if(oHandlers is ShopHandlers)
-				mShop = (ShopHandlers)oHandlers;
-		}
-		new Listener("login", oSettings.miLoginPort, false, oDispatcher).Start();
-		new Listener("game", oSettings.miGamePort, false, oDispatcher).Start();
-		new Listener("pay", oSettings.miPayPort, true, oDispatcher).Start();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + oSettings.miLoginPort);
-	}
-
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
-	}
-
-	/// <summary>The game on its device, from the first scene (the billing listener on its UI Root, as the Player's) to the lobby: registered as sUserId, or logged in again.</summary>
-	void StartGame(string sUserId, bool bRegister)
-	{
-		Engine.Quit();
-		Engine.Reset();
-		Engine.PersistentDataPath = mDataRoot;
-		Directory.CreateDirectory(mDataRoot);
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI), typeof(GoogleIABEventListener));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = "1.0.0";
-			AddWorld();
-		});
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "touch the screen");
-		Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-		if(bRegister)
-		{
-			RunUntil(() => LoginRootUI.mUserIdInput != null, "the login screen");
-			LoginRootUI.mUserIdInput.text = sUserId;
-			Find("/UI Root").GetComponent<LoginRootUI>().ClickLoginButton();
-		}
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
+		EnterLobby("", bRegister ? sUserId : null);
 		RunUntil(() => GameManager.Instance.mWaitingPacketDataList.Count == 0, "the lobby's lists");
 	}
 
@@ -98,67 +23,13 @@ public class ShopTests : IDisposable
 	Account StartRich(string sUserId, uint iGold, uint iCubic)
 	{
 		StartServer();
-		StartGame(sUserId, true);
+		mShop = (ShopHandlers)mHandlerList.Find(o => o is ShopHandlers);
+		LogIn(sUserId, true);
 		Account oAccount = mStore.Find(sUserId);
 		oAccount.mInfo.miGold = iGold;
 		oAccount.mInfo.miCubic = iCubic;
-		StartGame(sUserId, false);
+		LogIn(sUserId, false);
 		return oAccount;
-	}
-
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 20f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
-
-	/// <summary>Frames until every request sent has had its reply.</summary>
-	static void WaitReplies()
-	{
-		RunUntil(() => GameManager.Instance.mWaitingPacketDataList.Count == 0, "the replies");
-	}
-
-	static GameObject Find(string sPath)
-	{
-		string[] aPart = sPath.Trim('/').Split('/');
-		foreach(GameObject oRoot in Engine.RootObjects)
-		{
-			Transform t = oRoot.name == aPart[0] && oRoot.activeInHierarchy ? oRoot.transform : null;
-			for(int i = 1; i < aPart.Length && t != null; i++)
-			{
-				Transform oParent = t;
-				t = null;
-				for(int c = 0; c < oParent.childCount; c++)
-					if(oParent.GetChild(c).name == aPart[i] && oParent.GetChild(c).gameObject.activeInHierarchy)
-						t = oParent.GetChild(c);
-			}
-			if(t != null)
-				return t.gameObject;
-		}
-		return null;
-	}
-
-	static T Popup<T>(string sName) where T : Component
-	{
-		PopupUI oPopup = GameManager.Instance.GetTopUIPopup(sName);
-		return oPopup != null ? oPopup.GetComponent<T>() : null;
-	}
-
-	static string Label(Component oRoot, string sPath)
-	{
-		return oRoot.transform.FindChild(sPath).GetComponent<UILabel>().text;
 	}
 
 	static string MsgText()
@@ -186,14 +57,10 @@ public class ShopTests : IDisposable
 		return oShop.transform.FindChild("Main/ItemList/ScrollView/Grid").GetChild(iSlot);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		GoogleIAB.Store = null;
-		Engine.Quit();
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
-		if(Directory.Exists(mDataRoot))
-			Directory.Delete(mDataRoot, true);
+		base.Dispose();
 	}
 	#endregion
 
