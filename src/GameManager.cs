@@ -976,10 +976,10 @@ public class GameManager : MonoBehaviour {
 		
 		if ( bEnable ) {
 			oUISprite.spriteName = "Btn_03_Green_Nor";
-			if ( oUILabel ) oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 1.0f );
+			oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 1.0f );
 		} else {
 			oUISprite.spriteName = "Btn_03_Inert";
-			if ( oUILabel ) oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 0.50f );
+			oUILabel.color = new Color ( 1.0f, 1.0f, 1.0f, 0.50f );
 		}
 	}
 	

@@ -1,22 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// Jobs 18-21 and 51-53 (the field battle): the Animator state machine from the plain animator data, and the auto field
-/// battle from login to its end, its FIELD_LOOP reward and the next battle, with stubs/Server as a process.
+/// battle from login to its end, its FIELD_LOOP reward and the next battle, with stubs/Server in this process.
 /// </summary>
 [Collection("Engine")]
-public class BattleTests : IDisposable
+public class BattleTests : GameSession
 {
-	Process mServer;
-	string mDataRoot = Path.Combine(Path.GetTempPath(), "BattleTests-" + Guid.NewGuid().ToString("N"));
-
 	/// <summary>Records the clip events the Animator calls.</summary>
 	public class EventSink : MonoBehaviour
 	{
@@ -28,115 +21,32 @@ public class BattleTests : IDisposable
 		}
 	}
 
-	#region Server and game
-	void StartServer()
+	#region Helpers
+	/// <summary>The map scenes as the Player makes them (a Map root with one stage: the camera's side and the two teams' places), then the lobby.</summary>
+	void EnterBattleLobby(string sUserId, bool bRegister = true)
 	{
-		string sArgs = "--login-port " + FreePort() + " --game-port " + FreePort() + " --pay-port " + FreePort();
-		string sExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe");
-		if(!File.Exists(sExe))
-			sExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Server/bin/Debug/Server.exe");
-		ProcessStartInfo oInfo = new ProcessStartInfo("mono", "\"" + sExe + "\" " + sArgs);
-		oInfo.UseShellExecute = false;
-		oInfo.RedirectStandardInput = true;
-		oInfo.RedirectStandardOutput = true;
-		mServer = Process.Start(oInfo);
-		string sLine;
-		while((sLine = mServer.StandardOutput.ReadLine()) != null && !sLine.StartsWith("server: login "))
-		{
-		}
-		Assert.NotNull(sLine);
-		mServer.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + sArgs.Split(' ')[1]);
-	}
-
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
+		for(int i = 1; i <= 13; i++)
+			Engine.RegisterScene(string.Format("Map{0:00}", i), () =>
+			{
+				Engine.AddSceneObject("Map/StagePos/Stage01/FromPos").transform.position = new Vector3(-12f, 6f, 0f);
+				Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
+				Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
+			});
+		EnterLobby(sUserId, bRegister ? sUserId : null);
 	}
 
 	static void SetUpEngine()
 	{
 		Engine.Quit();
 		Engine.Reset();
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
 		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
 	}
 
-	/// <summary>The first scene, the login scene and the map scenes (a Map root with one stage: the camera's side, the two teams' places),
-	/// up to the lobby: a new user registers, a known one (its id kept in the PlayerPrefs) only touches the screen.</summary>
-	void StartGameAndLogIn(string sUserId, bool bRegister = true)
-	{
-		SetUpEngine();
-		Engine.PersistentDataPath = Path.Combine(mDataRoot, sUserId);
-		Directory.CreateDirectory(Engine.PersistentDataPath);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
-			Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = "1.0.0";
-			AddWorld();
-		});
-		for(int i = 1; i <= 13; i++)
-			Engine.RegisterScene(string.Format("Map{0:00}", i), BuildMap);
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && GameObject.Find("/UI Root/LauncherUI") != null, "touch the screen");
-		GameObject.Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-		if(bRegister)
-		{
-			RunUntil(() => GameObject.Find("/UI Root/LoginUI/UserIdInput") != null, "the user id input");
-			LoginRootUI.mUserIdInput.text = sUserId;
-			GameObject.Find("/UI Root").GetComponent<LoginRootUI>().ClickLoginButton();
-		}
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
-	}
-
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	static void BuildMap()
-	{
-		Engine.AddSceneObject("Map/StagePos/Stage01/FromPos").transform.position = new Vector3(-12f, 6f, 0f);
-		Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
-		Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
-	}
-
-	/// <summary>Frames at the Player's pace (network replies arrive between them) until the condition holds.</summary>
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 60f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(1);
-		}
-	}
-
+	/// <summary>The text of the active label at the path (null while there is none).</summary>
 	static string Label(string sPath)
 	{
-		return GameObject.Find(sPath).GetComponent<UILabel>().text;
+		GameObject oGObj = Find(sPath);
+		return oGObj == null ? null : oGObj.GetComponent<UILabel>().text;
 	}
 
 	static List<Character> Enemies()
@@ -147,20 +57,6 @@ public class BattleTests : IDisposable
 	static List<Character> Players()
 	{
 		return GameManager.Instance.GetCharacterList(CharType.Player, CharListType.All);
-	}
-
-	public void Dispose()
-	{
-		Engine.Quit();
-		Engine.Reset();
-		if(mServer != null && !mServer.HasExited)
-		{
-			mServer.Kill();
-			mServer.WaitForExit();
-		}
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
-		if(Directory.Exists(mDataRoot))
-			Directory.Delete(mDataRoot, true);
 	}
 	#endregion
 
@@ -217,41 +113,44 @@ public class BattleTests : IDisposable
 	public void Job18_FieldBattleFromTheLobbyEndsPaysItsRewardAndGoesOn()
 	{
 		StartServer();
-		StartGameAndLogIn("fighter");
+		EnterBattleLobby("fighter");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the battle to start");
 		Assert.NotEmpty(Players());
+		oGM.miUserExp = 95;		// 5 short of user level 2
 		int iGold = oGM.miGold, iUserExp = oGM.miUserExp, iField = oGM.miCurLastFieldLevel;
 
 		RunUntil(() => !oGM.mbBattlePlay, "the battle to end", 180f);
 		bool bWin = Enemies().Count == 0;
 		Assert.True(bWin || Players().Count == 0);
 		Assert.True(oGM.miTotalDamage > 0);
-		RunUntil(() => GameObject.Find("/UI Root/FieldUI/Result/ResultLabel").GetComponent<UILabel>().text == "Result", "the result");
+		RunUntil(() => Label("/UI Root/FieldUI/Result/ResultLabel") == "Result", "the result");
 		StageData oStage = oGM.mStageTable.GetByFieldLevel(iField);
 		Assert.Equal(bWin ? oStage.miNormalGold : 0, oGM.miBattleRewardGold);
-		RunUntil(() => oGM.miGold == iGold + oGM.miBattleRewardGold && oGM.miUserExp == iUserExp + oGM.miBattleRewardUserExp, "the reward");
+		RunUntil(() => oGM.miGold == iGold + oGM.miBattleRewardGold && oGM.miUserExp == iUserExp + oGM.miBattleRewardUserExp, "the reward", 60f);
 		RunUntil(() => Label("/UI Root/ResourceUI/Gold/GoldLabel") == oGM.miGold.ToString()
 			&& Label("/UI Root/LobbyUI/HeroMenu/Exp/ExpLabel") == "H" + oGM.miHeroExp, "the lobby's labels");
 		Assert.Equal(bWin ? iField + 1 : Math.Max(1, iField - 1), oGM.miCurLastFieldLevel);
+		if(bWin)
+			Assert.NotNull(oGM.GetTopUIPopup("UserLevelUp"));
 
-		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the next battle");
+		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the next battle", 60f);
 	}
 
 	[Fact]
 	public void Job19_EditTheFieldDeckSavesItAndRestartsTheBattle()
 	{
 		StartServer();
-		StartGameAndLogIn("decker");
+		EnterBattleLobby("decker");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Players().Count == 3, "the battle of the three start heroes");
 		oGM.mFieldUI.ClickEditDeckButton();
 		EditDeckPopupUI oPopup = (EditDeckPopupUI)oGM.GetTopUIPopup("EditDeck");
 		oPopup.SelectHero(HeroDeckItemCellData.Type.OpenHero, 2);
 		oPopup.ClickOKButton();
-		RunUntil(() => oGM.mbBattlePlay && Players().Count == 2 && oGM.GetTopUIPopup("Waiting") == null, "the battle of the new deck");
+		RunUntil(() => oGM.mbBattlePlay && Players().Count == 2 && oGM.GetTopUIPopup("Waiting") == null, "the battle of the new deck", 60f);
 
-		StartGameAndLogIn("decker", false);
+		EnterBattleLobby("decker", false);
 		Assert.Equal(2, oGM.mFieldBattleHeroDataList.Count);
 	}
 
@@ -259,7 +158,7 @@ public class BattleTests : IDisposable
 	public void Job20_SPSkillByHandAndTheAutoSkillToggle()
 	{
 		StartServer();
-		StartGameAndLogIn("caster");
+		EnterBattleLobby("caster");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Players().Count > 0, "the battle");
 		if(oGM.mFieldUI.GetAutoSkill())
@@ -282,5 +181,47 @@ public class BattleTests : IDisposable
 		oGM.mFieldUI.ClickAutoSkillButton();
 		Assert.True(oGM.mFieldUI.GetAutoSkill());
 		Assert.All(Players(), o => Assert.True(o.mbAutoSkill));
+	}
+
+	[Fact]
+	public void Job21_51_52_BattleViewsReportDebugAndTheBattleTestWithPause()
+	{
+		StartServer();
+		EnterBattleLobby("tester");
+		GameManager oGM = GameManager.Instance;
+		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the battle");
+		FieldUI oFieldUI = oGM.mFieldUI;
+		Engine.MousePosition = new Vector3(100f, 100f, 0f);
+		oFieldUI.PressScreen();
+		Engine.MousePosition = new Vector3(300f, 150f, 0f);
+		Engine.RunFrames(3);
+		oFieldUI.ReleaseScreen();
+		oFieldUI.ClickSetInfoButton();
+		oFieldUI.ClickPlayer1StatusRightButton();
+		Engine.RunSeconds(1f);
+		oFieldUI.ClickViewBattleReportButton();
+		Assert.NotNull(oGM.GetTopUIPopup("BattleReport2"));
+		oGM.HideBattleReport2Popup();
+		DebugUI oDebugUI = Engine.AddSceneObject("UI Root/Debug", typeof(DebugUI)).GetComponent<DebugUI>();
+		Engine.RunFrame();
+		oDebugUI.ClickDebugBackOnOffButton();
+		Assert.Null(Find("/UI Root/Debug/BackSprite"));
+		DebugUI.AddDebugLog("log line");
+		Assert.StartsWith("log line\n", Label("/UI Root/Debug/TextLabel"));
+
+		PlayerPrefs.SetInt("Team01H01", 10001);
+		PlayerPrefs.SetInt("Team02H01", 10004);
+		oGM.ShowBattleTestPopup();
+		((BattleTestPopupUI)oGM.GetTopUIPopup("BattleTest")).ClickBattleButton();
+		RunUntil(() => Application.loadedLevelName == "Map13" && oGM.mbBattlePlay && Players().Count == 1 && Enemies().Count == 1, "the test battle");
+		Assert.Equal("Archer", Enemies()[0].mCharacterData.mPrefab);
+		MainRootUI.mPVPUI.ClickPauseButton();
+		Assert.Equal(0f, Time.timeScale);
+		((PausePopupUI)oGM.GetTopUIPopup("Pause")).ClickContinueButton();
+		Assert.Equal(1f, Time.timeScale);
+		RunUntil(() => (Label("/UI Root/FieldUI/Result/ResultLabel") ?? "").EndsWith(" Win")
+			|| Label("/UI Root/FieldUI/Result/ResultLabel") == "Time Over", "the test battle's result", 180f);
+		oFieldUI.ClickResultOKButton();
+		RunUntil(() => oGM.meFieldBattleState == FieldBattleState.AutoFieldBattle && oGM.mbBattlePlay && Enemies().Count > 0, "the field battle again", 60f);
 	}
 }

@@ -1,82 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// Jobs 27-32 (campaign, arena, ranking, daily dungeon, expedition): each account logs in from the first scene to the
-/// lobby against stubs/Server as a process, then opens the mode's screen and runs it through its own methods.
+/// lobby against the server stand-in, then opens the mode's screen and runs it through its own methods.
 /// </summary>
 [Collection("Engine")]
-public class ModeTests : IDisposable
+public class ModeTests : GameSession
 {
-	Process mServer;
-	string mDataRoot = Path.Combine(Path.GetTempPath(), "ModeTests-" + Guid.NewGuid().ToString("N"));
-
-	#region Server and game
-	void StartServer()
+	#region Helpers
+	/// <summary>The server in this process, POINT_RECHARGE of the modes passed from HeroHandlers to ModeHandlers as Program.Main wires them.</summary>
+	void StartModeServer()
 	{
-		string sArgs = "--login-port " + FreePort() + " --game-port " + FreePort() + " --pay-port " + FreePort();
-		string sExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe");
-		if(!File.Exists(sExe))
-			sExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Server/bin/Debug/Server.exe");
-		ProcessStartInfo oInfo = new ProcessStartInfo("mono", "\"" + sExe + "\" " + sArgs);
-		oInfo.UseShellExecute = false;
-		oInfo.RedirectStandardInput = true;
-		oInfo.RedirectStandardOutput = true;
-		mServer = Process.Start(oInfo);
-		string sLine;
-		while((sLine = mServer.StandardOutput.ReadLine()) != null && !sLine.StartsWith("server: login "))
-		{
-		}
-		Assert.NotNull(sLine);
-		mServer.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + sArgs.Split(' ')[1]);
+		StartServer();
+		ModeHandlers oModeHandlers = (ModeHandlers)mHandlerList.Find(o => o is ModeHandlers);
+		new HeroHandlers(ServerSettings.Parse(new string[0]), mStore, oModeHandlers.PointRecharge).Register(mDispatcher);
 	}
 
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
-	}
-
-	/// <summary>A device of its own for the user: the first scene, login (registering the id) and the lobby.</summary>
+	/// <summary>A device of its own for the user, with the map scenes as the Player makes them: login (registering the id), the lobby and its field battle.</summary>
 	void LogIn(string sUserId)
 	{
-		Engine.Quit();
-		Engine.Reset();
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-		Engine.PersistentDataPath = Path.Combine(mDataRoot, sUserId);
-		Directory.CreateDirectory(Engine.PersistentDataPath);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
-			Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/UICamera", typeof(Camera));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = "1.0.0";
-			AddWorld();
-		});
 		for(int i = 1; i <= 13; i++)
 			Engine.RegisterScene(string.Format("Map{0:00}", i), () =>
 			{
@@ -84,45 +29,8 @@ public class ModeTests : IDisposable
 				Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
 				Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
 			});
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && GameObject.Find("/UI Root/LauncherUI") != null, "touch the screen");
-		GameObject.Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-		RunUntil(() => LoginRootUI.mUserIdInput != null, "the user id input");
-		LoginRootUI.mUserIdInput.text = sUserId;
-		GameObject.Find("/UI Root").GetComponent<LoginRootUI>().ClickLoginButton();
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
-		RunUntil(() => GameManager.Instance.mbBattlePlay, "the field battle");	// its start would take back a mode chosen earlier
-	}
-
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	/// <summary>Frames at the Player's pace (network replies arrive between them) until the condition holds.</summary>
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 60f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(1);
-		}
-	}
-
-	/// <summary>Until every reply the screens wait for has come.</summary>
-	static void RunUntilAnswered()
-	{
-		RunUntil(() => GameManager.Instance.mWaitingPacketDataList.Count == 0, "the replies");
-	}
-
-	static T Popup<T>(string sName) where T : PopupUI
-	{
-		PopupUI oPopup = GameManager.Instance.GetTopUIPopup(sName);
-		return oPopup != null ? oPopup.GetComponent<T>() : null;
+		EnterLobby(sUserId, sUserId);
+		RunUntil(() => GameManager.Instance.mbBattlePlay, "the field battle", 60f);	// its start would take back a mode chosen earlier
 	}
 
 	static string Label(GameObject oRoot, string sPath)
@@ -130,18 +38,16 @@ public class ModeTests : IDisposable
 		return oRoot.transform.FindChild(sPath).GetComponent<UILabel>().text;
 	}
 
-	/// <summary>Cubic for the user as the operator gives it (the server's "mail" command), claimed from the mail box.</summary>
+	/// <summary>Cubic for the user as the operator gives it (the server console's "mail" command), claimed from the mail box.</summary>
 	void GiveCubic(string sUserId, int iCubic)
 	{
 		int iHave = GameManager.Instance.miCubic;
-		mServer.StandardInput.WriteLine("mail " + sUserId + " cubic " + iCubic);
-		mServer.StandardInput.Flush();
-		System.Threading.Thread.Sleep(300);	// the server's console thread takes the line
+		MailHandlers.Command(mStore, "mail " + sUserId + " cubic " + iCubic);
 		GameManager.Instance.ShowMailPopup();
-		RunUntilAnswered();
+		WaitReplies();
 		Popup<MailPopupUI>("Mail").ClickGetAllMailItem();
 		RunUntil(() => GameManager.Instance.miCubic == iHave + iCubic, "the cubic");
-		RunUntilAnswered();
+		WaitReplies();
 		Popup<MailPopupUI>("Mail").ClickCloseButton();
 	}
 
@@ -170,25 +76,12 @@ public class ModeTests : IDisposable
 		return sResult;
 	}
 
-	public void Dispose()
-	{
-		Engine.Quit();
-		Engine.Reset();
-		if(mServer != null && !mServer.HasExited)
-		{
-			mServer.Kill();
-			mServer.WaitForExit();
-		}
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
-		if(Directory.Exists(mDataRoot))
-			Directory.Delete(mDataRoot, true);
-	}
 	#endregion
 
 	[Fact]
 	public void Job27_CampaignSweepsOnceAndManyTimesAndCountsHardTries()
 	{
-		StartServer();
+		StartModeServer();
 		LogIn("sweeper");
 		GameManager oGM = GameManager.Instance;
 		oGM.miClearNormalFieldLevel = oGM.miClearHardFieldLevel = 20;	// two stages cleared in the field
@@ -243,7 +136,7 @@ public class ModeTests : IDisposable
 		oCampaign = Popup<CampaignPopupUI>("Campaign");
 		RunUntil(() => oCampaign.mMainGObj.activeSelf, "the zones again");
 		oCampaign.RechargeHardStageCount(0);
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(100 - oGM.mPointRechargeTable.Get(0).miCampaignHardStageCubic, oGM.miCubic);
 		Assert.Equal("3/3", Label(oCampaign.mMainGObj.transform.FindChild("StageList/ScrollView/Grid").GetChild(0).gameObject, "CountLabel"));
 		oCampaign.ClickCloseButton();
@@ -256,7 +149,7 @@ public class ModeTests : IDisposable
 	[Fact]
 	public void Job28to30_ArenaOpponentDefenceDeckFightResultAndRanking()
 	{
-		StartServer();
+		StartModeServer();
 		LogIn("defender");
 		GameManager oGM = GameManager.Instance;
 		oGM.ShowArenaPopup();
@@ -264,7 +157,7 @@ public class ModeTests : IDisposable
 		RunUntil(() => oArena.mMainGObj.activeSelf, "the arena");
 		oArena.ClickEditDefenceDeckButton();
 		ChooseHeroes(2);
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(2, oArena.mDefenceBattleHeroDataList.Count);
 
 		LogIn("attacker");
@@ -272,13 +165,13 @@ public class ModeTests : IDisposable
 		oGM.ShowArenaPopup();
 		oArena = Popup<ArenaPopupUI>("Arena");
 		RunUntil(() => oArena.mMainGObj.activeSelf, "the arena");
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal("5/5", Label(oArena.mMainGObj, "ArenaPoint/ArenaPointLabel"));
 		ArenaUserData oOpponent = oArena.mArenaInfo.mArenaUserDataList.Find(o => o.mUserId == "defender");
 		Assert.NotNull(oOpponent);
 		Assert.Equal(2, oOpponent.mBattleHeroDataList.Count);
 		oArena.ClickRefreshArenaInfo();
-		RunUntilAnswered();
+		WaitReplies();
 		int iOpponent = oArena.mArenaInfo.mArenaUserDataList.FindIndex(o => o.mUserId == "defender");
 		oArena.ViewUserDeckInfo(iOpponent);
 		Assert.Equal("defender", Label(Popup<UserDeckPopupUI>("UserDeck").gameObject, "TitleItem/UserNickLabel"));
@@ -303,10 +196,10 @@ public class ModeTests : IDisposable
 		// Job 28: buying the day's arena points back (POINT_RECHARGE with MainKind.BUY_ARENA_POINT).
 		GiveCubic("attacker", 100);
 		oArena.ClickRechargeArenaPoint();
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(100 - oGM.mPointRechargeTable.Get(0).miArenaPointCubic, oGM.miCubic);
 		oArena.ClickRefreshArenaInfo();
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal("5/5", Label(oArena.mMainGObj, "ArenaPoint/ArenaPointLabel"));
 		Assert.Equal(1, oArena.mArenaInfo.miArenaPointRechargeCount);
 
@@ -317,11 +210,11 @@ public class ModeTests : IDisposable
 		Assert.Equal(new[] { "attacker", "defender" }, oRanking.mArenaRankInfo.mArenaUserDataList.ConvertAll(o => o.mUserId).ToArray());
 		Assert.Equal("1", Label(oRanking.mMainGObj, "MyRank/RankLabel"));
 		oRanking.ClickNextButton();
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.False(oRanking.mArenaRankInfo.mbValidPage);
 		Assert.Equal(2, oRanking.mArenaRankInfo.mArenaUserDataList.Count);
 		oRanking.ClickHeroGradeTabButton();
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(2, oRanking.mHeroGradeRankInfo.mHeroGradeUserDataList.Count);
 		oRanking.ViewUserDeck(oRanking.mHeroGradeRankInfo.mHeroGradeUserDataList.FindIndex(o => o.mUserId == "defender"));
 		RunUntil(() => Popup<UserDeckPopupUI>("UserDeck") != null, "the user's deck");
@@ -331,7 +224,7 @@ public class ModeTests : IDisposable
 	[Fact]
 	public void Job31_DailyDungeonOnItsDayFightAndPoints()
 	{
-		StartServer();
+		StartModeServer();
 		LogIn("delver");
 		GameManager oGM = GameManager.Instance;
 		oGM.ShowDailyDungeonPopup();
@@ -341,7 +234,7 @@ public class ModeTests : IDisposable
 		Assert.Equal(iDay, oDungeon.miDay);
 		Assert.Equal(3, oDungeon.mDailyDungeonInfo.miaDailyDungeonPoint[iDay - 2]);
 		oDungeon.SetDeck(oGM.mFieldBattleHeroDataList);		// what the deck edit gives back (its hero filter changes with the weekday)
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(3, oDungeon.mBattleHeroDataList.Count);
 
 		int iGold = oGM.miGold;
@@ -356,14 +249,14 @@ public class ModeTests : IDisposable
 	[Fact]
 	public void Job32_ExpeditionCastleFightKeepsHPAndResets()
 	{
-		StartServer();
+		StartModeServer();
 		LogIn("keeper");
 		LogIn("traveller");
 		GameManager oGM = GameManager.Instance;
 		oGM.ShowExpeditionPopup();
 		ExpeditionPopupUI oExpedition = Popup<ExpeditionPopupUI>("Expedition");
 		RunUntil(() => oExpedition.mMainGObj.activeSelf, "the expedition");
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(1, oExpedition.mExpeditionInfo.miLastCastle);
 		Assert.Equal("keeper", oExpedition.mExpeditionInfo.mExpeditionUserDataList[0].mUserId);
 		Assert.Equal(1f, oExpedition.mExpeditionInfo.mExpeditionUserDataList[0].mBattleHeroDataList[0].GetExpeditionHPRatio());
@@ -371,7 +264,7 @@ public class ModeTests : IDisposable
 		ExpeditionUserPopupUI oUser = Popup<ExpeditionUserPopupUI>("ExpeditionUser");
 		Assert.Equal("1/15", Label(oUser.gameObject, "TitleItem/StageLabel"));
 		oExpedition.SetDeck(oGM.mFieldBattleHeroDataList);	// what the deck edit gives back (it offers heroes of level 20 up)
-		RunUntilAnswered();
+		WaitReplies();
 
 		int iGold = oGM.miGold;
 		ExpeditionRewardData oReward = oGM.mExpeditionRewardTable.Get(0);
@@ -380,7 +273,7 @@ public class ModeTests : IDisposable
 		Assert.Equal("Victory", WinFightAndClose(MainRootUI.mPVPUIGObj.GetComponent<PVPUI>().ClickEndBattleButton));
 		Assert.Equal(iGold + oReward.miGold, oGM.miGold);
 		RunUntil(() => oExpedition.mExpeditionInfo.miLastCastle == 2, "castle 2");
-		RunUntilAnswered();
+		WaitReplies();
 		Assert.Equal(oReward.miCoin, oGM.miExpeditionCoin);
 		Assert.Equal("e" + oReward.miCoin, Label(oExpedition.mMainGObj, "ExpeditionCoin/CoinLabel"));
 		int iPoint = oExpedition.mExpeditionInfo.miExpeditionPoint;

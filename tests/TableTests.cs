@@ -13,8 +13,21 @@ public class TableTests
 	public void TablesLoadInBothLanguagesWithTheirReferences(string CountryCode, string TouchText)
 	{
 		Engine.Reset();
+		string OldCountryCode = AndroidJavaObject.CountryCode;
 		Engine.PlayerPrefsPath = Path.GetTempFileName();
 		AndroidJavaObject.CountryCode = CountryCode;
+		try {
+			CheckTables(TouchText);
+		}
+		finally {
+			Engine.PlayerPrefsPath = null;
+			AndroidJavaObject.CountryCode = OldCountryCode;
+			Engine.Reset();
+		}
+	}
+
+	static void CheckTables(string TouchText)
+	{
 		GameManager oGameManager = GameManager.Instance;
 		Assert.Equal(TouchText, LM.GetMsg(LM.TOUCH_THE_SCREEN));
 
@@ -38,6 +51,5 @@ public class TableTests
 			}
 		}
 		Assert.NotNull(oGameManager.mMissionTable.Get(100000001));
-		Engine.Reset();
 	}
 }

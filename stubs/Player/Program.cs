@@ -109,6 +109,7 @@ static class Program
 		Engine.AddSceneObject("UI Root/LobbyUI", typeof(LobbyUI));
 		Engine.AddSceneObject("UI Root/PVPUI", typeof(PVPUI));
 		Engine.AddSceneObject("UI Root/PVEUI", typeof(PVEUI));
+		Engine.AddSceneObject("UI Root/Debug", typeof(DebugUI));
 		BuildWorld();
 	}
 

@@ -53,10 +53,10 @@ public class ModeHandlers
 	}
 
 	#region Accounts and decks
-	/// <summary>Every account still in the store but oAccount.</summary>
-	List<Account> Others(Account oAccount)
+	/// <summary>Every account still in the store.</summary>
+	List<Account> Accounts()
 	{
-		return Account.sAccountList.FindAll(o => o != oAccount && mStore.GetByIndex(o.mInfo.miUserIndex) == o);
+		return Account.sAccountList.FindAll(o => mStore.GetByIndex(o.mInfo.miUserIndex) == o);
 	}
 
 	/// <summary>The deck of that type as hero records, in deck order.</summary>
@@ -123,10 +123,6 @@ public class ModeHandlers
 		}
 		oAccount.mExpedition.mBExpeditionPoint = (byte)(oServerValue.miExpeditionPointMax + VIP(oAccount).miExpeditionPointRestartMax);
 		oAccount.mExpedition.mBExpedtitionRechargeCount = 0;
-		if(oAccount.mExpedition.mBLastCastle == 0)
-		{
-			StartExpedition(oAccount);
-		}
 	}
 
 	static VIPData VIP(Account oAccount)
@@ -271,7 +267,7 @@ public class ModeHandlers
 	/// <summary>Every account by arena record: most wins, then fewest losses, then the oldest.</summary>
 	List<Account> ArenaRanking()
 	{
-		List<Account> oList = Others(null);
+		List<Account> oList = Accounts();
 		oList.Sort((a, b) => a.mArena.miMyWin != b.mArena.miMyWin ? b.mArena.miMyWin.CompareTo(a.mArena.miMyWin)
 			: a.mArena.miMyLose != b.mArena.miMyLose ? a.mArena.miMyLose.CompareTo(b.mArena.miMyLose)
 			: a.mInfo.miUserIndex.CompareTo(b.mInfo.miUserIndex));
@@ -379,7 +375,7 @@ public class ModeHandlers
 
 	Reply HeroGradeRankList(Request oRequest, Account oAccount)
 	{
-		List<Account> oRanking = Others(null);
+		List<Account> oRanking = Accounts();
 		oRanking.Sort((a, b) => HeroGrade(a) != HeroGrade(b) ? HeroGrade(b).CompareTo(HeroGrade(a)) : a.mInfo.miUserIndex.CompareTo(b.mInfo.miUserIndex));
 		ReceiveHeroGradeRankInfo oInfo = new ReceiveHeroGradeRankInfo { miMyRank = (uint)(oRanking.IndexOf(oAccount) + 1), miMyHeroGrade = (uint)HeroGrade(oAccount) };
 		return new Reply(oRequest.mePacketType).Add(oInfo).AddList(Page(oRanking, oRequest.Body<SendRankInfo>().msPage).ConvertAll(o =>
@@ -471,7 +467,7 @@ public class ModeHandlers
 	/// <summary>Castle 1 again, everyone's HP and SP full, and a castle for each other account, weakest first (repeated when there are fewer).</summary>
 	void StartExpedition(Account oAccount)
 	{
-		List<Account> oOthers = Others(oAccount).FindAll(o => DefenceDeck(o).Count > 0);
+		List<Account> oOthers = Accounts().FindAll(o => o != oAccount && DefenceDeck(o).Count > 0);
 		oOthers.Sort((a, b) => a.mInfo.miUserExp.CompareTo(b.mInfo.miUserExp));
 		oAccount.mExpedition.mBLastCastle = 1;
 		oAccount.mExpeditionHeroDic.Clear();
@@ -490,10 +486,14 @@ public class ModeHandlers
 		}
 	}
 
-	/// <summary>The last castle, points and coin; each castle's opponent with deck, HP and SP; my heroes' HP and SP.</summary>
+	/// <summary>The last castle, points and coin; each castle's opponent with deck, HP and SP (the castles made while there are none); my heroes' HP and SP.</summary>
 	Reply ExpeditionInfo(Request oRequest, Account oAccount)
 	{
 		DailyReset(oAccount);
+		if(oAccount.mExpeditionUserList.Count == 0)
+		{
+			StartExpedition(oAccount);
+		}
 		Reply oReply = new Reply(oRequest.mePacketType).Add(oAccount.mExpedition).AddInt16((short)oAccount.mExpeditionUserList.Count);
 		for(int i = 0; i < oAccount.mExpeditionUserList.Count; i++)
 		{

@@ -194,21 +194,14 @@ namespace UnityEngine
 		#endregion
 
 		#region Components in the hierarchy
-		/// <summary>This object's component first, then the children depth-first; active objects only.</summary>
+		/// <summary>This object's component first, then its active children depth-first.</summary>
 		public new T GetComponentInChildren<T>()
 		{
-			if(!gameObject.activeInHierarchy && gameObject.InScene)
-				return default(T);
-			foreach(T c in gameObject.GetComponents<T>())
-				return c;
-			foreach(Transform oChild in mChildList)
-				if(oChild.gameObject.activeSelf)
-				{
-					T c = oChild.GetComponentInChildren<T>();
-					if(c != null)
-						return c;
-				}
-			return default(T);
+			T[] aFound = GetComponentsInChildren<T>(false);
+			if(aFound.Length > 0)
+				return aFound[0];
+			// Under a scene- or prefab-made object, as for GetComponent, the component the prefab held is added.
+			return gameObject.mbLoaded ? (T)(object)gameObject.GetComponent(typeof(T)) : default(T);
 		}
 
 		public new T[] GetComponentsInChildren<T>(bool includeInactive)
