@@ -22,19 +22,6 @@ public class BattleTests : GameSession
 	}
 
 	#region Helpers
-	/// <summary>The map scenes as the Player makes them (a Map root with one stage: the camera's side and the two teams' places), then the lobby.</summary>
-	void EnterBattleLobby(string sUserId, bool bRegister = true)
-	{
-		for(int i = 1; i <= 13; i++)
-			Engine.RegisterScene(string.Format("Map{0:00}", i), () =>
-			{
-				Engine.AddSceneObject("Map/StagePos/Stage01/FromPos").transform.position = new Vector3(-12f, 6f, 0f);
-				Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
-				Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
-			});
-		EnterLobby(sUserId, bRegister ? sUserId : null);
-	}
-
 	static void SetUpEngine()
 	{
 		Engine.Quit();
@@ -113,7 +100,7 @@ public class BattleTests : GameSession
 	public void Job18_FieldBattleFromTheLobbyEndsPaysItsRewardAndGoesOn()
 	{
 		StartServer();
-		EnterBattleLobby("fighter");
+		EnterLobby("fighter", "fighter");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the battle to start");
 		Assert.NotEmpty(Players());
@@ -141,7 +128,7 @@ public class BattleTests : GameSession
 	public void Job19_EditTheFieldDeckSavesItAndRestartsTheBattle()
 	{
 		StartServer();
-		EnterBattleLobby("decker");
+		EnterLobby("decker", "decker");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Players().Count == 3, "the battle of the three start heroes");
 		oGM.mFieldUI.ClickEditDeckButton();
@@ -150,7 +137,7 @@ public class BattleTests : GameSession
 		oPopup.ClickOKButton();
 		RunUntil(() => oGM.mbBattlePlay && Players().Count == 2 && oGM.GetTopUIPopup("Waiting") == null, "the battle of the new deck", 60f);
 
-		EnterBattleLobby("decker", false);
+		EnterLobby("decker");
 		Assert.Equal(2, oGM.mFieldBattleHeroDataList.Count);
 	}
 
@@ -158,7 +145,7 @@ public class BattleTests : GameSession
 	public void Job20_SPSkillByHandAndTheAutoSkillToggle()
 	{
 		StartServer();
-		EnterBattleLobby("caster");
+		EnterLobby("caster", "caster");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Players().Count > 0, "the battle");
 		if(oGM.mFieldUI.GetAutoSkill())
@@ -187,7 +174,7 @@ public class BattleTests : GameSession
 	public void Job21_51_52_BattleViewsReportDebugAndTheBattleTestWithPause()
 	{
 		StartServer();
-		EnterBattleLobby("tester");
+		EnterLobby("tester", "tester");
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the battle");
 		FieldUI oFieldUI = oGM.mFieldUI;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +19,7 @@ public class GameSession : IDisposable
 	string mServerArgs;
 	public AccountStore mStore;
 	public Dispatcher mDispatcher;
-	public List<object> mHandlerList = new List<object>();
+	public List<object> mHandlerList;
 
 	public GameSession()
 	{
@@ -28,7 +27,7 @@ public class GameSession : IDisposable
 	}
 
 	#region Server
-	/// <summary>The server as Program.Main makes it, in this process: every *Handlers class, given what its constructor takes; deSettings may change the settings first.</summary>
+	/// <summary>The server as Program.Main makes it, in this process; deSettings may change the settings first.</summary>
 	public void StartServer(Action<ServerSettings> deSettings = null)
 	{
 		ServerSettings oSettings = ServerSettings.Parse(new string[] { "--login-port", FreePort().ToString(), "--game-port", FreePort().ToString(), "--pay-port", FreePort().ToString() });
@@ -37,17 +36,7 @@ public class GameSession : IDisposable
 		ServerTables oTables = ServerTables.Load();
 		mStore = new AccountStore(oSettings, oTables);
 		mDispatcher = new Dispatcher(mStore);
-		object[] aArg = { oSettings, mStore, oTables };
-		foreach(Type t in typeof(Dispatcher).Assembly.GetTypes())
-		{
-			MethodInfo oRegister = t.GetMethod("Register", new Type[] { typeof(Dispatcher) });
-			if(!t.Name.EndsWith("Handlers") || oRegister == null)
-				continue;
-			ConstructorInfo oConstructor = t.GetConstructors()[0];
-			object oHandlers = oConstructor.Invoke(Array.ConvertAll(oConstructor.GetParameters(), p => Array.Find(aArg, a => p.ParameterType.IsInstanceOfType(a))));
-			oRegister.Invoke(oHandlers, new object[] { mDispatcher });
-			mHandlerList.Add(oHandlers);
-		}
+		mHandlerList = Program.RegisterHandlers(oSettings, mStore, oTables, mDispatcher);
 		new Listener("login", oSettings.miLoginPort, false, mDispatcher).Start();
 		new Listener("game", oSettings.miGamePort, false, mDispatcher).Start();
 		new Listener("pay", oSettings.miPayPort, true, mDispatcher).Start();
@@ -121,6 +110,8 @@ public class GameSession : IDisposable
 			Engine.AddSceneObject("UI Root/HUDUI");
 			AddWorld();
 		});
+		for(int i = 1; i <= 13; i++)
+			Engine.RegisterScene(string.Format("Map{0:00}", i), AddMap);
 		Engine.RegisterScene("Login", () =>
 		{
 			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
@@ -135,6 +126,14 @@ public class GameSession : IDisposable
 			GameManager.SetRegistryUserId(sStoredUserId);
 		Engine.Start("Main");
 		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "touch the screen");
+	}
+
+	/// <summary>A battle map as the Player makes it: a Map root with one stage, the camera's side and the two teams' places.</summary>
+	public static void AddMap()
+	{
+		Engine.AddSceneObject("Map/StagePos/Stage01/FromPos").transform.position = new Vector3(-12f, 6f, 0f);
+		Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
+		Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
 	}
 
 	/// <summary>The world objects of every scene: the camera, the light and the collider box.</summary>

@@ -11,24 +11,9 @@ using Xunit;
 public class ModeTests : GameSession
 {
 	#region Helpers
-	/// <summary>The server in this process, POINT_RECHARGE of the modes passed from HeroHandlers to ModeHandlers as Program.Main wires them.</summary>
-	void StartModeServer()
-	{
-		StartServer();
-		ModeHandlers oModeHandlers = (ModeHandlers)mHandlerList.Find(o => o is ModeHandlers);
-		new HeroHandlers(ServerSettings.Parse(new string[0]), mStore, oModeHandlers.PointRecharge).Register(mDispatcher);
-	}
-
-	/// <summary>A device of its own for the user, with the map scenes as the Player makes them: login (registering the id), the lobby and its field battle.</summary>
+	/// <summary>A device of its own for the user: login (registering the id), the lobby and its field battle.</summary>
 	void LogIn(string sUserId)
 	{
-		for(int i = 1; i <= 13; i++)
-			Engine.RegisterScene(string.Format("Map{0:00}", i), () =>
-			{
-				Engine.AddSceneObject("Map/StagePos/Stage01/FromPos").transform.position = new Vector3(-12f, 6f, 0f);
-				Engine.AddSceneObject("Map/StagePos/Stage01/PlayerPos").transform.position = new Vector3(0f, 0f, -4f);
-				Engine.AddSceneObject("Map/StagePos/Stage01/EnemyPos").transform.position = new Vector3(0f, 0f, 4f);
-			});
 		EnterLobby(sUserId, sUserId);
 		RunUntil(() => GameManager.Instance.mbBattlePlay, "the field battle", 60f);	// its start would take back a mode chosen earlier
 	}
@@ -81,7 +66,7 @@ public class ModeTests : GameSession
 	[Fact]
 	public void Job27_CampaignSweepsOnceAndManyTimesAndCountsHardTries()
 	{
-		StartModeServer();
+		StartServer();
 		LogIn("sweeper");
 		GameManager oGM = GameManager.Instance;
 		oGM.miClearNormalFieldLevel = oGM.miClearHardFieldLevel = 20;	// two stages cleared in the field
@@ -149,7 +134,7 @@ public class ModeTests : GameSession
 	[Fact]
 	public void Job28to30_ArenaOpponentDefenceDeckFightResultAndRanking()
 	{
-		StartModeServer();
+		StartServer();
 		LogIn("defender");
 		GameManager oGM = GameManager.Instance;
 		oGM.ShowArenaPopup();
@@ -224,7 +209,7 @@ public class ModeTests : GameSession
 	[Fact]
 	public void Job31_DailyDungeonOnItsDayFightAndPoints()
 	{
-		StartModeServer();
+		StartServer();
 		LogIn("delver");
 		GameManager oGM = GameManager.Instance;
 		oGM.ShowDailyDungeonPopup();
@@ -249,7 +234,7 @@ public class ModeTests : GameSession
 	[Fact]
 	public void Job32_ExpeditionCastleFightKeepsHPAndResets()
 	{
-		StartModeServer();
+		StartServer();
 		LogIn("keeper");
 		LogIn("traveller");
 		GameManager oGM = GameManager.Instance;

@@ -10,6 +10,7 @@
 //   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH
 //   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
 //   wait SECONDS              runs the frames of that many seconds
+//   focus on|off              the app gets or loses focus (OnApplicationFocus/OnApplicationPause)
 //   screen                    prints the active UI: paths, components, label texts and sprite names
 //   quit
 using System;
@@ -110,6 +111,15 @@ static class Program
 		Engine.AddSceneObject("UI Root/PVPUI", typeof(PVPUI));
 		Engine.AddSceneObject("UI Root/PVEUI", typeof(PVEUI));
 		Engine.AddSceneObject("UI Root/Debug", typeof(DebugUI));
+		foreach(string sHidden in new string[] { "BackSprite", "CloseHelpButton", "GuideSprite", "GuideMsg", "QuickMsg" })
+			Engine.AddSceneObject("UI Root/HelpUI/" + sHidden).SetActive(false);
+		// The prefabs' TipUI markers (Tip_Kor/Guide_Kor names) on the buttons the tips and guides point at; the hero list's cells have their own.
+		string[] aTip = { "HeroEquip", "LobbyUI/HeroMenu/HeroManage/Equip/EquipAllButton", "HeroEnhance", "LobbyUI/HeroMenu/HeroManage/Equip/EnhanceButton",
+			"HeroEvolve", "LobbyUI/HeroMenu/HeroManage/Equip/Evolve/EvolveButton", "HeroSkillUp", "LobbyUI/HeroMenu/HeroManage/Skill/SkillList/0/LevelUpButton",
+			"EditDeck", "FieldUI/ButtonList/EditDeckButton", "Option", "LobbyUI/SysMenu/SysMenuList/ScrollView/Grid/OptionButton",
+			"Campaign", "LobbyUI/HeroMenu/GameMenu/GameMenuList/ScrollView/Grid/CampaignButton" };
+		for(int i = 0; i < aTip.Length; i += 2)
+			Engine.AddSceneObject("UI Root/" + aTip[i + 1] + "/TipUI", typeof(TipUI)).GetComponent<TipUI>().Name = aTip[i];
 		BuildWorld();
 	}
 
@@ -175,6 +185,9 @@ static class Program
 				break;
 			case "key":
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), sRest, true));
+				break;
+			case "focus":
+				Engine.SetFocus(sRest == "on");
 				break;
 			case "wait":
 				float fSeconds = float.Parse(sRest, CultureInfo.InvariantCulture);

@@ -86,6 +86,7 @@ public class LoginHandlers
 		}
 
 		DateTime oNow = DateTime.Now;
+		MissionHandlers.DailyReset(oAccount, oNow, mSettings.mServerValue);
 		oAccount.UpdateFieldPoint(oNow, mSettings.mServerValue);
 		oAccount.mInfo.mlServerDateTime = Wire.DateTimeCode(oNow);
 		oAccount.mInfo.mBDay = (byte)((int)oNow.DayOfWeek + 1);		// 1 Sunday: every daily dungeon; 2-7 Monday-Saturday

@@ -1,5 +1,6 @@
 // Stand-in for the game's login/game/pay servers: start-up, the three listeners and the operator console.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 public static class Program
@@ -16,18 +17,7 @@ public static class Program
 		ServerTables oTables = ServerTables.Load();
 		AccountStore oStore = new AccountStore(oSettings, oTables);
 		Dispatcher oDispatcher = new Dispatcher(oStore);
-		new LoginHandlers(oSettings, oStore).Register(oDispatcher);
-		new ListHandlers(oStore, oTables).Register(oDispatcher);
-		new AccountHandlers(oStore).Register(oDispatcher);
-		ModeHandlers oModeHandlers = new ModeHandlers(oSettings, oStore);
-		new HeroHandlers(oSettings, oStore, oModeHandlers.PointRecharge).Register(oDispatcher);
-		oModeHandlers.Register(oDispatcher);
-		new GuildHandlers(oSettings, oStore).Register(oDispatcher);
-		new ItemHandlers().Register(oDispatcher);
-		new MissionHandlers(oSettings, oStore).Register(oDispatcher);
-		new MailHandlers(oSettings).Register(oDispatcher);
-		new BattleHandlers(oSettings).Register(oDispatcher);
-		new ShopHandlers(oSettings, oStore, oTables).Register(oDispatcher);
+		RegisterHandlers(oSettings, oStore, oTables, oDispatcher);
 
 		new Listener("login", oSettings.miLoginPort, false, oDispatcher).Start();
 		new Listener("game", oSettings.miGamePort, false, oDispatcher).Start();
@@ -57,5 +47,19 @@ public static class Program
 				Console.WriteLine("server: unknown command: " + sLine);
 			}
 		}
+	}
+
+	/// <summary>Makes every handler class and registers it with the dispatcher (the tests make their server with it too).</summary>
+	public static List<object> RegisterHandlers(ServerSettings oSettings, AccountStore oStore, ServerTables oTables, Dispatcher oDispatcher)
+	{
+		ModeHandlers oModeHandlers = new ModeHandlers(oSettings, oStore);
+		List<object> oList = new List<object> { new LoginHandlers(oSettings, oStore), new ListHandlers(oStore, oTables), new AccountHandlers(oStore),
+			new HeroHandlers(oSettings, oStore, oModeHandlers.PointRecharge), oModeHandlers, new GuildHandlers(oSettings, oStore), new ItemHandlers(),
+			new MissionHandlers(oSettings, oStore), new MailHandlers(oSettings), new BattleHandlers(oSettings), new ShopHandlers(oSettings, oStore, oTables) };
+		foreach(object oHandlers in oList)
+		{
+			oHandlers.GetType().GetMethod("Register").Invoke(oHandlers, new object[] { oDispatcher });
+		}
+		return oList;
 	}
 }
