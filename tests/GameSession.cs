@@ -16,6 +16,7 @@ public class GameSession : IDisposable
 {
 	protected string mDataRoot;
 	Process mServer;
+	List<string> mServerLineList = new List<string>();
 	string mServerArgs;
 	public AccountStore mStore;
 	public Dispatcher mDispatcher;
@@ -53,13 +54,29 @@ public class GameSession : IDisposable
 		oInfo.RedirectStandardInput = true;
 		oInfo.RedirectStandardOutput = true;
 		mServer = Process.Start(oInfo);
-		string sLine;
-		while((sLine = mServer.StandardOutput.ReadLine()) != null && !sLine.StartsWith("server: login "))
-		{
-		}
-		Assert.NotNull(sLine);
-		mServer.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+		mServer.OutputDataReceived += (o, e) => { lock(mServerLineList) mServerLineList.Add(e.Data ?? ""); };
+		mServer.BeginOutputReadLine();
+		WaitServerLine("server: login ");
+		lock(mServerLineList)
+			mServerLineList.Clear();
 		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + mServerArgs.Split(' ')[1]);
+	}
+
+	/// <summary>Typed at the server's console; waits for its answer line.</summary>
+	protected string ServerCommand(string sLine, string sAnswer)
+	{
+		mServer.StandardInput.WriteLine(sLine);
+		mServer.StandardInput.Flush();
+		return WaitServerLine(sAnswer);
+	}
+
+	string WaitServerLine(string sStart)
+	{
+		string sFound = null;
+		RunUntil(() => { lock(mServerLineList) sFound = mServerLineList.Find(s => s.StartsWith(sStart)); return sFound != null; }, "server line " + sStart, 60f);
+		lock(mServerLineList)
+			mServerLineList.Remove(sFound);
+		return sFound;
 	}
 
 	protected void StopServerProcess()

@@ -12,150 +12,25 @@ using Xunit;
 /// login, with stubs/Server as a process on free loopback ports; the operator's mail is typed at its console.
 /// </summary>
 [Collection("Engine")]
-public class MissionTests : IDisposable
+public class MissionTests : GameSession
 {
-	Process mServer;
-	List<string> mServerLineList = new List<string>();
-	string mDataPath = Path.Combine(Path.GetTempPath(), "MissionTests-" + Guid.NewGuid().ToString("N"));
-
 	#region Server and game
-	static int FreePort()
-	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
-	}
-
 	/// <summary>The server, then the game from its first scene, registering sUserId, up to the lobby.</summary>
 	void StartAndLogin(string sUserId)
 	{
-		int iLoginPort = FreePort();
-		ProcessStartInfo oInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe")
-			+ "\" --login-port " + iLoginPort + " --game-port " + FreePort() + " --pay-port " + FreePort());
-		oInfo.UseShellExecute = false;
-		oInfo.RedirectStandardInput = true;
-		oInfo.RedirectStandardOutput = true;
-		mServer = Process.Start(oInfo);
-		mServer.OutputDataReceived += (o, e) => { lock(mServerLineList) mServerLineList.Add(e.Data ?? ""); };
-		mServer.BeginOutputReadLine();
-		WaitServerLine("server: login ");
-		lock(mServerLineList)
-			mServerLineList.Clear();
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", "127.0.0.1:" + iLoginPort);
-		StartGame();
-		LoginRootUI.mUserIdInput.text = sUserId;
-		Find("/UI Root").GetComponent<LoginRootUI>().ClickLoginButton();
-		WaitLobby();
+		StartServerProcess();
+		EnterLobby("", sUserId);
+		WaitReplies();
 		MsgPopupUI oLinked = GameManager.Instance.GetTopUIPopup("_Top") as MsgPopupUI;	// the sign-in link's message
 		if(oLinked != null)
 			oLinked.ClickOKButton();
 	}
 
 	/// <summary>The game started again on the same device: it logs in by itself with the saved id.</summary>
-	void StartGame()
+	void Restart()
 	{
-		Engine.Quit();
-		Engine.Reset();
-		Engine.PersistentDataPath = mDataPath;
-		Directory.CreateDirectory(mDataPath);
-		Resources.AssetTypes["Sound/"] = typeof(AudioClip);
-		Resources.AssetTypes["UI/Sprite/"] = typeof(Texture);
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-		Engine.RegisterScene("Main", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(MainRootUI));
-			foreach(Type t in new Type[] { typeof(HelpUI), typeof(ResourceUI), typeof(FieldUI), typeof(LobbyUI), typeof(PVPUI), typeof(PVEUI) })
-				Engine.AddSceneObject("UI Root/" + t.Name, t);
-			Engine.AddSceneObject("UI Root/HUDUI");
-			AddWorld();
-		});
-		Engine.RegisterScene("Login", () =>
-		{
-			Engine.AddSceneObject("UI Root", typeof(UIRoot), typeof(LoginRootUI));
-			Engine.AddSceneObject("UI Root/LauncherUI", typeof(LauncherUI));
-			Engine.AddSceneObject("UI Root/LauncherUI/Touch", typeof(BoxCollider));
-			Engine.AddSceneObject("UI Root/LoginUI");
-			VersionCheck oVersionCheck = Engine.AddSceneObject("VersionCheck", typeof(VersionCheck)).GetComponent<VersionCheck>();
-			oVersionCheck.Version = oVersionCheck.ServerVersion = "1.0.0";
-			AddWorld();
-		});
-		Engine.Start("Main");
-		RunUntil(() => Application.loadedLevelName == "Login" && Find("/UI Root/LauncherUI/Touch") != null, "touch the screen");
-		Find("/UI Root/LauncherUI").GetComponent<LauncherUI>().ClickScreen();
-	}
-
-	static void AddWorld()
-	{
-		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
-		Engine.AddSceneObject("DirectionalLight", typeof(Light));
-		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
-	}
-
-	static void WaitLobby()
-	{
-		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
+		EnterLobby("");
 		WaitReplies();
-	}
-
-	/// <summary>Typed at the server's console; waits for its answer line.</summary>
-	string ServerCommand(string sLine, string sAnswer)
-	{
-		mServer.StandardInput.WriteLine(sLine);
-		mServer.StandardInput.Flush();
-		return WaitServerLine(sAnswer);
-	}
-
-	string WaitServerLine(string sStart)
-	{
-		string sFound = null;
-		RunUntil(() => { lock(mServerLineList) sFound = mServerLineList.Find(s => s.StartsWith(sStart)); return sFound != null; }, "server line " + sStart, 60f);
-		lock(mServerLineList)
-			mServerLineList.Remove(sFound);
-		return sFound;
-	}
-
-	static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 20f)
-	{
-		Stopwatch oWatch = Stopwatch.StartNew();
-		while(!deCondition())
-		{
-			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
-
-	/// <summary>Until every request sent has its reply (no waiting popup left).</summary>
-	static void WaitReplies()
-	{
-		RunUntil(() => GameManager.Instance.mWaitingPacketDataList.Count == 0, "the replies");
-	}
-
-	static GameObject Find(string sPath)
-	{
-		string[] aPart = sPath.Trim('/').Split('/');
-		foreach(GameObject oRoot in Engine.RootObjects)
-		{
-			Transform t = oRoot.name == aPart[0] && oRoot.activeInHierarchy ? oRoot.transform : null;
-			for(int i = 1; i < aPart.Length && t != null; i++)
-			{
-				Transform oParent = t;
-				t = null;
-				for(int c = 0; c < oParent.childCount; c++)
-					if(oParent.GetChild(c).name == aPart[i] && oParent.GetChild(c).gameObject.activeInHierarchy)
-						t = oParent.GetChild(c);
-			}
-			if(t != null)
-				return t.gameObject;
-		}
-		return null;
-	}
-
-	static string Label(Component oRow, string sChild)
-	{
-		return oRow.transform.FindChild(sChild).GetComponent<UILabel>().text;
 	}
 
 	/// <summary>The mission row of the open mission popup whose text is sName.</summary>
@@ -178,19 +53,6 @@ public class MissionTests : IDisposable
 		WaitReplies();
 	}
 
-	public void Dispose()
-	{
-		Engine.Quit();
-		Engine.Reset();
-		if(mServer != null && !mServer.HasExited)
-		{
-			mServer.Kill();
-			mServer.WaitForExit();
-		}
-		Environment.SetEnvironmentVariable("LOGIN_SERVER", null);
-		if(Directory.Exists(mDataPath))
-			Directory.Delete(mDataPath, true);
-	}
 	#endregion
 
 	[Fact]
@@ -208,8 +70,7 @@ public class MissionTests : IDisposable
 		Assert.True(MissionRow("장비를 1회 강화하세요.").transform.FindChild("RewardComplete").gameObject.activeSelf);
 
 		// The server kept both: a new start shows the reward taken and the other one still to take.
-		StartGame();
-		WaitLobby();
+		Restart();
 		Assert.Equal(1000, GameManager.Instance.miGold);
 		MainRootUI.mLobbyUI.ClickMissionButton();
 		Assert.True(MissionRow("장비를 1회 강화하세요.").transform.FindChild("RewardComplete").gameObject.activeSelf);
@@ -240,8 +101,7 @@ public class MissionTests : IDisposable
 		Assert.Equal(1000, GameManager.Instance.miGold);
 		Assert.False(GameManager.Instance.mbDailyAttendance);
 
-		StartGame();
-		WaitLobby();
+		Restart();
 		Assert.False(GameManager.Instance.mbDailyAttendance);
 		Assert.Equal(1, GameManager.Instance.miDailyAttendanceCount);
 		Assert.Equal(1000, GameManager.Instance.miGold);
@@ -275,8 +135,7 @@ public class MissionTests : IDisposable
 		// A full inventory refuses item mail: 9999 more potions are 102 stacks of 99.
 		ServerCommand("mail ola item 9999 700000401", "server: mail");
 		ServerCommand("mail ola item 1 700000401", "server: mail");
-		StartGame();
-		WaitLobby();
+		Restart();
 		MainRootUI.mLobbyUI.ClickMailButton();
 		WaitReplies();
 		Find("/UI Root/Mail").GetComponentsInChildren<MailItemUI>()[0].ClickGetItem();
@@ -286,8 +145,7 @@ public class MissionTests : IDisposable
 		Assert.Equal(LM.GetMsg(LM.MAILBOX_CANNOT_GETMAILITEM_INVENTORYFULL), Label(GameManager.Instance.GetTopUIPopup("_Top"), "MsgLabel"));
 		Assert.Single(GameManager.Instance.mMailList);
 
-		StartGame();
-		WaitLobby();
+		Restart();
 		Assert.Equal(10002, GameManager.Instance.GetItemTotalCount(700000401));
 		Assert.False(GameManager.Instance.mbNewMail);		// the one left has been read
 	}
@@ -346,8 +204,7 @@ public class MissionTests : IDisposable
 		Assert.Equal(GameManager.Instance.mGuideTable.Get("HeroSkillUp").mMsg, oHelp.transform.FindChild("GuideMsg/TextLabel").GetComponent<UILabel>().text);
 		Assert.Equal(1, GameManager.Instance.GetMissionValue("Guide_HeroSkillUp"));
 
-		StartGame();
-		WaitLobby();
+		Restart();
 		Assert.Equal(1, GameManager.Instance.GetMissionValue("Guide_HeroSkillUp"));
 	}
 
