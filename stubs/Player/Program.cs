@@ -6,6 +6,7 @@
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
 // put it in double quotes, or leave it bare when the rest of the line tells where it ends.
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
+//                             (a GameObject ARG is a path; its missing parts under prefab-made objects are made, in the order named)
 //   press PATH METHOD [ARG] / release PATH METHOD [ARG]   the same, for press and release handlers
 //   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH
 //   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
@@ -206,8 +207,9 @@ static class Program
 		}
 	}
 
-	/// <summary>The object at a path from the root objects, without making anything; active objects win over inactive ones of the same name.</summary>
-	static GameObject Resolve(string sPath)
+	/// <summary>The object at a path from the root objects; active objects win over inactive ones of the same name.
+	/// bMake: a missing part is looked up as the engine does (Transform.Find), which makes it under a prefab-made object.</summary>
+	static GameObject Resolve(string sPath, bool bMake = false)
 	{
 		string[] aPart = sPath.Trim('/').Split('/');
 		GameObject oFound = null;
@@ -221,7 +223,7 @@ static class Program
 					for(int c = 0; c < t.childCount; c++)
 						if(t.GetChild(c).name == aPart[i] && (oNext == null || (!oNext.gameObject.activeSelf && t.GetChild(c).gameObject.activeSelf)))
 							oNext = t.GetChild(c);
-					t = oNext;
+					t = oNext == null && bMake ? t.Find(aPart[i]) : oNext;
 				}
 				if(t != null && (oFound == null || (!oFound.activeInHierarchy && t.gameObject.activeInHierarchy)))
 					oFound = t.gameObject;
@@ -273,7 +275,7 @@ static class Program
 				if(aParam.Length == 1)
 				{
 					Type t = aParam[0].ParameterType;
-					aArg = new object[] { t == typeof(GameObject) ? (sArg == null ? go : Resolve(sArg))
+					aArg = new object[] { t == typeof(GameObject) ? (sArg == null ? go : Resolve(sArg, true))
 						: t.IsEnum ? Enum.Parse(t, sArg, true) : Convert.ChangeType(sArg, t, CultureInfo.InvariantCulture) };
 				}
 				try
