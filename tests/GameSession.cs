@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,7 +32,8 @@ public class GameSession : IDisposable
 	/// <summary>The server as Program.Main makes it, in this process; deSettings may change the settings first.</summary>
 	public void StartServer(Action<ServerSettings> deSettings = null)
 	{
-		ServerSettings oSettings = ServerSettings.Parse(new string[] { "--login-port", FreePort().ToString(), "--game-port", FreePort().ToString(), "--pay-port", FreePort().ToString() });
+		int[] aPort = FreePorts();
+		ServerSettings oSettings = ServerSettings.Parse(new string[] { "--login-port", aPort[0].ToString(), "--game-port", aPort[1].ToString(), "--pay-port", aPort[2].ToString() });
 		if(deSettings != null)
 			deSettings(oSettings);
 		ServerTables oTables = ServerTables.Load();
@@ -48,7 +50,10 @@ public class GameSession : IDisposable
 	protected void StartServerProcess(string sExtraArgs = "")
 	{
 		if(mServerArgs == null)
-			mServerArgs = "--login-port " + FreePort() + " --game-port " + FreePort() + " --pay-port " + FreePort() + " " + sExtraArgs;
+		{
+			int[] aPort = FreePorts();
+			mServerArgs = "--login-port " + aPort[0] + " --game-port " + aPort[1] + " --pay-port " + aPort[2] + " " + sExtraArgs;
+		}
 		ProcessStartInfo oInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe") + "\" " + mServerArgs);
 		oInfo.UseShellExecute = false;
 		oInfo.RedirectStandardInput = true;
@@ -88,13 +93,20 @@ public class GameSession : IDisposable
 		}
 	}
 
-	static int FreePort()
+	/// <summary>Three distinct free ports: each is held until all are chosen.</summary>
+	static int[] FreePorts()
 	{
-		TcpListener oListener = new TcpListener(IPAddress.Loopback, 0);
-		oListener.Start();
-		int iPort = ((IPEndPoint)oListener.LocalEndpoint).Port;
-		oListener.Stop();
-		return iPort;
+		TcpListener[] aListener = new TcpListener[3];
+		int[] aPort = new int[3];
+		for(int i = 0; i < 3; i++)
+		{
+			aListener[i] = new TcpListener(IPAddress.Loopback, 0);
+			aListener[i].Start();
+			aPort[i] = ((IPEndPoint)aListener[i].LocalEndpoint).Port;
+		}
+		foreach(TcpListener oListener in aListener)
+			oListener.Stop();
+		return aPort;
 	}
 
 	public virtual void Dispose()
@@ -190,7 +202,10 @@ public class GameSession : IDisposable
 		RunUntil(() => GameManager.Instance.mbLoginComplete && MainRootUI.mLobbyUIGObj != null && MainRootUI.mLobbyUIGObj.activeSelf, "the lobby");
 	}
 
-	/// <summary>Frames at the Player's pace (network replies arrive between them) until the condition holds.</summary>
+	/// <summary>
+	/// Frames at the Player's pace (network replies arrive between them) until the condition holds; while a request
+	/// waits for its reply, frames keep real time, so the game's 5-second resend counts real seconds as on a device.
+	/// </summary>
 	protected static void RunUntil(Func<bool> deCondition, string sWhat, float fSeconds = 20f)
 	{
 		Stopwatch oWatch = Stopwatch.StartNew();
@@ -198,9 +213,12 @@ public class GameSession : IDisposable
 		{
 			Assert.True(oWatch.Elapsed.TotalSeconds < fSeconds, "timed out waiting for " + sWhat);
 			Engine.RunFrame();
-			System.Threading.Thread.Sleep(5);
+			NetworkManager oNetwork = (NetworkManager)UnityEngine.Object.FindObjectOfType(typeof(NetworkManager));
+			System.Threading.Thread.Sleep(oNetwork != null && (bool)sSendCheckField.GetValue(oNetwork) ? (int)(Engine.FrameTime * 1000f) : 5);
 		}
 	}
+
+	static readonly FieldInfo sSendCheckField = typeof(NetworkSocket).GetField("mbSendCheck", BindingFlags.Instance | BindingFlags.NonPublic);
 
 	/// <summary>Frames until every request sent has had its reply.</summary>
 	protected static void WaitReplies()

@@ -2,7 +2,7 @@
 //
 // Usage: mono Player.exe [--data DIR] [--resources DIR] [--pace MS] [--version V]
 //   --data: Application.persistentDataPath (PlayerPrefs file too); --resources: where Table/*.bytes are;
-//   --pace: real milliseconds slept per frame (default 5) so network replies can arrive; --version: VersionCheck values.
+//   --pace: real milliseconds slept per frame (default 5; real time while a reply is awaited) so network replies can arrive; --version: VersionCheck values.
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
 // put it in double quotes, or leave it bare when the rest of the line tells where it ends.
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
@@ -91,12 +91,17 @@ static class Program
 			mbEndOfInput = true;
 	}
 
+	/// <summary>One frame at the pace; while a request waits for its reply, frames keep real time, so the game's 5-second resend counts real seconds.</summary>
 	static void Frame()
 	{
 		Engine.RunFrame();
-		if(miPaceMs > 0)
-			Thread.Sleep(miPaceMs);
+		NetworkManager oNetwork = (NetworkManager)UnityEngine.Object.FindObjectOfType(typeof(NetworkManager));
+		int iSleepMs = oNetwork != null && (bool)sSendCheckField.GetValue(oNetwork) ? Math.Max(miPaceMs, (int)(Engine.FrameTime * 1000f)) : miPaceMs;
+		if(iSleepMs > 0)
+			Thread.Sleep(iSleepMs);
 	}
+
+	static readonly FieldInfo sSendCheckField = typeof(NetworkSocket).GetField("mbSendCheck", METHODS);
 
 	#region Scenes
 	/// <summary>The main scene: the lobby UI under "UI Root" (MainRootUI finds its parts there) and the world objects.</summary>
