@@ -6,7 +6,7 @@
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
 // put it in double quotes, or leave it bare when the rest of the line tells where it ends.
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
-//                             (a GameObject ARG is a path; its missing parts under prefab-made objects are made, in the order named)
+//                             (a GameObject ARG is a path, quoted or bare; its missing parts under prefab-made objects are made, in the order named)
 //   press PATH METHOD [ARG] / release PATH METHOD [ARG]   the same, for press and release handlers
 //   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH
 //   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
@@ -182,7 +182,7 @@ static class Program
 					if(a.Length == 0)
 						Console.WriteLine("usage: " + sCommand + " PATH METHOD [ARG]");
 					else
-						Call(go, a[0], a.Length > 1 ? a[1].Trim() : null);
+						Call(go, a[0], a.Length > 1 ? a[1].Trim().Trim('"') : null);
 				}
 				break;
 			case "type":

@@ -1,4 +1,5 @@
-// Stand-in for the game's login/game/pay servers: linking a platform (sign-in) id to an account, and deleting an account.
+// Stand-in for the game's login/game/pay servers: linking a platform (sign-in) id to an account, deleting an account, and
+// the operator's "level" console command.
 using System;
 using System.Collections.Generic;
 
@@ -56,5 +57,35 @@ public class AccountHandlers
 		}
 		mStore.Delete(oAccount);
 		return new Reply(oRequest.mePacketType);
+	}
+
+	/// <summary>
+	/// The console command "level USERID N": the account and each of its heroes get the exp of level N (the Level table),
+	/// as an operator readies an account for the modes that open at a user level; the game shows it at its next login.
+	/// Returns the line to print.
+	/// </summary>
+	public static string LevelCommand(AccountStore oStore, string sLine)
+	{
+		string[] aWord = sLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		int iLevel;
+		if(aWord.Length != 3 || !int.TryParse(aWord[2], out iLevel) || iLevel < 1 || iLevel > DEF.MAX_USER_LEVEL)
+		{
+			return "server: usage: level USERID N (N from 1 to " + DEF.MAX_USER_LEVEL + ")";
+		}
+		lock(oStore)
+		{
+			Account oAccount = oStore.Find(aWord[1]);
+			if(oAccount == null)
+			{
+				return "server: no account " + aWord[1];
+			}
+			LevelData oLevelData = GameManager.Instance.mLevelTable.Get(iLevel - 1);
+			oAccount.mInfo.miUserExp = (uint)oLevelData.miUserExp;
+			foreach(ReceiveHero oHero in oAccount.mHeroList)
+			{
+				oHero.miExp = (uint)oLevelData.miHeroExp;
+			}
+			return "server: " + oAccount.mUserId + " and its heroes are level " + iLevel + " from the next login";
+		}
 	}
 }

@@ -42,6 +42,10 @@ public static class Program
 			{
 				Console.WriteLine(MailHandlers.Command(oStore, sLine));
 			}
+			else if(sLine.StartsWith("level "))
+			{
+				Console.WriteLine(AccountHandlers.LevelCommand(oStore, sLine));
+			}
 			else if(sLine.Length > 0)
 			{
 				Console.WriteLine("server: unknown command: " + sLine);
