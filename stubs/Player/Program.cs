@@ -2,7 +2,8 @@
 //
 // Usage: mono Player.exe [--data DIR] [--resources DIR] [--pace MS] [--version V]
 //   --data: Application.persistentDataPath (PlayerPrefs file too); --resources: where Table/*.bytes are;
-//   --pace: real milliseconds slept per frame (default 5; real time while a reply is awaited) so network replies can arrive; --version: VersionCheck values.
+//   --pace: real milliseconds slept per frame (default the frame time, 33: real time; a smaller pace runs the game's clocks, such as the
+//   field point recharge, ahead of the server's; real time while a reply is awaited); --version: VersionCheck values.
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
 // put it in double quotes, or leave it bare when the rest of the line tells where it ends.
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
@@ -29,7 +30,7 @@ static class Program
 	public const string MAIN_SCENE = "Main";
 	const BindingFlags METHODS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-	static int miPaceMs = 5;
+	static int miPaceMs = (int)(Engine.FrameTime * 1000f);	// real time, as on a device: the game's clocks keep pace with the server's
 	static string mVersion = "1.0.0";
 	static Queue<string> mLineQueue = new Queue<string>();
 	static bool mbEndOfInput;
