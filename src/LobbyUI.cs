@@ -646,7 +646,9 @@ public class LobbyUI : MonoBehaviour
 		GameObject SkillInfoGObj = mHeroManageGObj.transform.FindChild("Skill/SkillInfo").gameObject;
 		SkillInfoGObj.SetActive(true);
 		Macro.UILabel(SkillInfoGObj, "NameLabel", oSkillData.mName);
-		Macro.UILabel(SkillInfoGObj, "InfoLabel", oSkillData.mInfo);
+		Character oCharacter = mCurUIHeroGObj.GetComponent<Character>();
+		oCharacter.InitStatus(mManageHeroData.miLevel, 100, 100, 100);
+		Macro.UILabel(SkillInfoGObj, "InfoLabel", oSkillData.GetInfo(oCharacter, mManageHeroData.miaSkillLevel[iSkillIndex]));
 	}
 	
 	public void HideSkillInfo()

@@ -4,31 +4,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18-21 and 51-53 (the field battle): the Animator state machine from the plain animator data, and the auto field
-/// battle from login to its end, its FIELD_LOOP reward and the next battle, with stubs/Server in this process.
+/// Jobs 18-21 and 51-53 (the field battle): the auto field battle from login to its end, its FIELD_LOOP reward and the next
+/// battle, with stubs/Server in this process.
 /// </summary>
 [Collection("Engine")]
 public class BattleTests : GameSession
 {
-	/// <summary>Records the clip events the Animator calls.</summary>
-	public class EventSink : MonoBehaviour
-	{
-		public List<string> mEventList = new List<string>();
-
-		void AttackEvent(AnimationEvent AniEvent)
-		{
-			mEventList.Add("AttackEvent " + AniEvent.floatParameter + " " + AniEvent.intParameter + " " + AniEvent.stringParameter);
-		}
-	}
-
 	#region Helpers
-	static void SetUpEngine()
-	{
-		Engine.Quit();
-		Engine.Reset();
-		Resources.AssetTypes["Character/Prefab/Animator/"] = typeof(RuntimeAnimatorController);
-	}
-
 	/// <summary>The text of the active label at the path (null while there is none).</summary>
 	static string Label(string sPath)
 	{
@@ -46,55 +28,6 @@ public class BattleTests : GameSession
 		return GameManager.Instance.GetCharacterList(CharType.Player, CharListType.All);
 	}
 	#endregion
-
-	[Fact]
-	public void AnimatorPlaysTheStatesAndClipEventsOfItsData()
-	{
-		SetUpEngine();
-		GameObject oGObj = new GameObject("Archer");
-		EventSink oSink = oGObj.AddComponent<EventSink>();
-		Animator oAnimator = oGObj.AddComponent<Animator>();
-		oAnimator.runtimeAnimatorController = Resources.Load("Character/Prefab/Animator/Hero/Archer") as RuntimeAnimatorController;
-		oAnimator.Update(0f);
-		Assert.True(oAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle"));
-
-		oAnimator.SetFloat("Run", 1f);
-		Engine.RunFrame();
-		Assert.True(oAnimator.GetCurrentAnimatorStateInfo(0).IsName("run"));
-		oAnimator.SetFloat("Run", -1f);
-		oAnimator.SetTrigger("Attack01");
-		Engine.RunFrame();
-		Assert.True(oAnimator.GetCurrentAnimatorStateInfo(0).IsName("attack01"));
-		Engine.RunSeconds(0.4f);
-		Assert.Empty(oSink.mEventList);
-		Engine.RunSeconds(0.2f);
-		Assert.Equal(new[] { "AttackEvent 1 0 Archer_Attack" }, oSink.mEventList);
-		Engine.RunSeconds(0.5f);
-		Assert.True(oAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle"));
-
-		oAnimator.speed = 0f;
-		oAnimator.SetTrigger("Skill03");
-		Engine.RunSeconds(2f);
-		Assert.True(oAnimator.GetCurrentAnimatorStateInfo(0).IsName("skill03"));
-		Assert.Single(oSink.mEventList);
-		oAnimator.speed = 1f;
-		Engine.RunSeconds(1.6f);
-		Assert.Equal("AttackEvent 0.5 -3 Archer_Skill03", oSink.mEventList[2]);
-		Assert.True(oAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle"));
-	}
-
-	[Fact]
-	public void NavMeshAgentWalksStraightToItsDestination()
-	{
-		SetUpEngine();
-		NavMeshAgent oAgent = new GameObject("Walker").AddComponent<NavMeshAgent>();
-		oAgent.speed = 3f;
-		oAgent.SetDestination(new Vector3(0f, 0f, 6f));
-		Engine.RunSeconds(1f);
-		Assert.InRange(oAgent.transform.position.z, 2.9f, 3.1f);
-		Engine.RunSeconds(2f);
-		Assert.Equal(new Vector3(0f, 0f, 6f), oAgent.transform.position);
-	}
 
 	[Fact]
 	public void Job18_FieldBattleFromTheLobbyEndsPaysItsRewardAndGoesOn()

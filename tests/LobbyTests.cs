@@ -233,7 +233,9 @@ public class LobbyTests
 		Assert.Equal(5 - iLevel, Sent<SendSkillLevelUp>(PacketType.PT_G_TCP_SKILL_LEVELUP).Length);
 		Assert.True(GameManager.Instance.miGold < 100000);
 		oSkill.PressSkillIcon();
-		Assert.Equal(oKnight.maSkillData[0].mInfo, LobbyLabel("HeroMenu/HeroManage/Skill/SkillInfo/InfoLabel"));
+		string sInfo = LobbyLabel("HeroMenu/HeroManage/Skill/SkillInfo/InfoLabel");	// the blanks (#PATK, #ET1) filled for the hero at skill level 5
+		Assert.StartsWith(oKnight.maSkillData[0].mInfo.Substring(0, oKnight.maSkillData[0].mInfo.IndexOf('#')) + "[FFFF00]", sInfo);
+		Assert.DoesNotContain("#", sInfo);
 	}
 
 	[Fact]
@@ -321,19 +323,10 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job20_NoticePageAndEventList()
+	public void Job20_NoticePage()
 	{
 		LobbyUI oLobby = StartLobby();
 		oLobby.ClickNoticeButton();
 		Assert.StartsWith(DEF.NOTICE_URL, Popup("Notice").GetComponentInChildren<WebViewObject>().mURL);
-		oLobby.ClickEventButton();
-		Assert.Single(Sent<object>(PacketType.PT_G_TCP_EVENT_LIST));
-		EventData oEvent = GameManager.Instance.mEventTable.mEventDataList[1];
-		byte[] BaEvent = Packet.StructureToByte(new ReceiveEvent { miCode = oEvent.miCode, miRate = 2, mlStartTime = 20200101000000000, mlEndTime = 20991231000000000 });
-		byte[] BaList = new byte[2 + BaEvent.Length];
-		BaList[0] = 1;
-		BaEvent.CopyTo(BaList, 2);
-		Receive(PacketType.PT_G_TCP_EVENT_LIST, BaList);
-		Assert.Equal(1, Popup("Event").transform.FindChild("EventItemList/ScrollView/Grid").GetComponent<UIReuseGrid>().CellDataCount);
 	}
 }

@@ -115,6 +115,27 @@ public class LoginTests : GameSession
 	}
 
 	[Fact]
+	public void Job6_RestartNoticeAnswersUntilTheServerIsBack()
+	{
+		StartServerProcess();
+		StartGame("A");
+		Touch();
+		Register("erin");
+		WaitLobby();
+		Engine.RunFrame();
+		WaitReplies();		// the hour's field point mission, when it is due
+		ServerCommand("restart on", "server: restart notice on");
+		GameManager.Instance.mfServerCheckTime = 0f;
+		WaitMsg("PacketError : " + (int)PacketType.PT_G_TCP_EVENT_LIST + ", " + (int)ErrorCode.NT_RESTART_NOTICE).ClickOKButton();
+
+		ServerCommand("restart off", "server: restart notice off");
+		GameManager.Instance.mfServerCheckTime = 0f;
+		Engine.RunFrame();
+		WaitReplies();
+		Assert.Null(FindMsg("PacketError"));
+	}
+
+	[Fact]
 	public void Job6_RefusalsShowTheirPopups()
 	{
 		StartServerProcess("--version 2.0.0 --block carol --maintenance");

@@ -80,6 +80,26 @@ public class MissionTests : GameSession
 	}
 
 	[Fact]
+	public void Job20_OperatorEventIsListedAndRaisesTheFieldPointMission()
+	{
+		StartAndLogin("eva");
+		Assert.StartsWith("server: event 100000001 FieldPoint_Notification x3", ServerCommand("event 100000001 3 30", "server: "));
+		MainRootUI.mLobbyUI.ClickEventButton();
+		WaitReplies();
+		Assert.Equal(1, Find("/UI Root/Event/EventItemList/ScrollView/Grid").GetComponent<UIReuseGrid>().CellDataCount);
+		Assert.Equal("x3", Label(Find("/UI Root/Event/EventItemList/ScrollView/Grid/0").transform, "RateLabel"));
+		GameManager.Instance.HideEventPopup();
+
+		int iFieldPoint = GameManager.Instance.miFieldPoint;
+		ReportMission("DAILY_FIELDPOINT1_GET");
+		MainRootUI.mLobbyUI.ClickMissionButton();
+		MissionRow("09:00 필드 포인트를 받으세요.").ClickRewardButton();
+		WaitReplies();
+		Restart();
+		Assert.Equal(iFieldPoint + 3 * 30, GameManager.Instance.miFieldPoint);
+	}
+
+	[Fact]
 	public void Job45_DailyAttendanceOncePerDay()
 	{
 		StartAndLogin("noa");

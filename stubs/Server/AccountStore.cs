@@ -74,6 +74,13 @@ public class AccountStore
 		return oAccount;
 	}
 
+	/// <summary>The events that have not ended: an ended one is dropped.</summary>
+	public List<ReceiveEvent> RunningEvents()
+	{
+		mEventList.RemoveAll(oEvent => GameManager.ConvertDateTime(oEvent.mlEndTime) <= DateTime.Now);
+		return mEventList;
+	}
+
 	public void Delete(Account oAccount)
 	{
 		mIdDic.Remove(oAccount.mUserId);

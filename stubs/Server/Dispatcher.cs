@@ -15,6 +15,7 @@ public class Dispatcher
 
 	Dictionary<PacketType, Entry> mEntryDic = new Dictionary<PacketType, Entry>();
 	AccountStore mStore;
+	public bool mbRestartNotice;	// the console's "restart on": the game server answers NT_RESTART_NOTICE until "restart off"
 
 	public Dispatcher(AccountStore oStore)
 	{
@@ -27,8 +28,8 @@ public class Dispatcher
 	}
 
 	/// <summary>
-	/// Always one reply: the handler's, SE_UIDX_ERR for an unknown user index, or SE_COMMON_ERROR for a type with no
-	/// handler yet or a handler that failed.
+	/// Always one reply: the handler's, NT_RESTART_NOTICE on the game port while a restart is announced, SE_UIDX_ERR for an
+	/// unknown user index, or SE_COMMON_ERROR for a type with no handler yet or a handler that failed.
 	/// </summary>
 	public Reply Handle(Request oRequest)
 	{
@@ -36,7 +37,11 @@ public class Dispatcher
 		lock(mStore)
 		{
 			Entry oEntry;
-			if(!mEntryDic.TryGetValue(oRequest.mePacketType, out oEntry))
+			if(mbRestartNotice && oRequest.mPortName == "game")
+			{
+				oReply = Reply.Error(oRequest.mePacketType, (int)ErrorCode.NT_RESTART_NOTICE);
+			}
+			else if(!mEntryDic.TryGetValue(oRequest.mePacketType, out oEntry))
 			{
 				oReply = Reply.Error(oRequest.mePacketType, (int)PacketError.SE_COMMON_ERROR);
 			}

@@ -81,7 +81,27 @@ public class ListHandlers
 
 	Reply EventList(Request oRequest, Account oAccount)
 	{
-		return new Reply(oRequest.mePacketType).AddList(mStore.mEventList);
+		return new Reply(oRequest.mePacketType).AddList(mStore.RunningEvents());
+	}
+
+	/// <summary>The console's "event CODE RATE MINUTES": runs an event of the event table for every user from now on (again, if it runs).</summary>
+	public static string EventCommand(AccountStore oStore, string sLine)
+	{
+		string[] aWord = sLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		uint iCode = 0;
+		int iRate = 0, iMinutes = 0;
+		if(aWord.Length != 4 || !uint.TryParse(aWord[1], out iCode) || GameManager.Instance.mEventTable.Get(iCode) == null
+			|| !int.TryParse(aWord[2], out iRate) || iRate < 2 || !int.TryParse(aWord[3], out iMinutes) || iMinutes < 1)
+		{
+			return "server: usage: event CODE RATE MINUTES (CODE an event of the event table, RATE 2 or more)";
+		}
+		lock(oStore)
+		{
+			DateTime oNow = DateTime.Now;
+			oStore.mEventList.RemoveAll(oEvent => oEvent.miCode == iCode);
+			oStore.mEventList.Add(new ReceiveEvent { miCode = iCode, miRate = iRate, mlStartTime = Wire.DateTimeCode(oNow), mlEndTime = Wire.DateTimeCode(oNow.AddMinutes(iMinutes)) });
+			return "server: event " + iCode + " " + GameManager.Instance.mEventTable.Get(iCode).mName + " x" + iRate + " until " + oNow.AddMinutes(iMinutes).ToString("HH:mm");
+		}
 	}
 
 	Reply TreasureBoxInfo(Request oRequest, Account oAccount)

@@ -141,7 +141,7 @@ public class MissionHandlers
 	/// <summary>The rate of the running "FieldPoint_Notification" event, 1 without one (EventTable.GetEventRate).</summary>
 	int FieldPointEventRate()
 	{
-		foreach(ReceiveEvent oEvent in mStore.mEventList)
+		foreach(ReceiveEvent oEvent in mStore.RunningEvents())
 		{
 			EventData oEventData = Game.mEventTable.Get(oEvent.miCode);
 			if(oEventData != null && oEventData.mName == "FieldPoint_Notification")

@@ -46,6 +46,15 @@ public static class Program
 			{
 				Console.WriteLine(AccountHandlers.LevelCommand(oStore, sLine));
 			}
+			else if(sLine.StartsWith("event "))
+			{
+				Console.WriteLine(ListHandlers.EventCommand(oStore, sLine));
+			}
+			else if(sLine == "restart on" || sLine == "restart off")
+			{
+				oDispatcher.mbRestartNotice = sLine == "restart on";
+				Console.WriteLine("server: restart notice " + (oDispatcher.mbRestartNotice ? "on: the game server answers NT_RESTART_NOTICE" : "off"));
+			}
 			else if(sLine.Length > 0)
 			{
 				Console.WriteLine("server: unknown command: " + sLine);
