@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: loads the first scene, runs the frame loop, turns typed commands into clicks and keys, prints the screen.
+// Stand-in for the Unity player: loads the first scene, gives screens' prefabs the rows they hold, runs the frame loop, turns typed commands into clicks and keys, prints the screen.
 //
 // Usage: mono Player.exe [--data DIR] [--resources DIR] [--pace MS] [--version V]
 //   --data: Application.persistentDataPath (PlayerPrefs file too); --resources: where Table/*.bytes are;
@@ -6,6 +6,7 @@
 //   field point recharge, ahead of the server's; real time while a reply is awaited); --version: VersionCheck values.
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
 // put it in double quotes, or leave it bare when the rest of the line tells where it ends.
+// The rows that screens' prefabs hold are named by their index ("Grid/0"; see saPrefabRows).
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
 //                             (a GameObject ARG is a path, quoted or bare; its missing parts under prefab-made objects are made, in the order named)
 //   press PATH METHOD [ARG] / release PATH METHOD [ARG]   the same, for press and release handlers
@@ -127,6 +128,7 @@ static class Program
 			"Campaign", "LobbyUI/HeroMenu/GameMenu/GameMenuList/ScrollView/Grid/CampaignButton" };
 		for(int i = 0; i < aTip.Length; i += 2)
 			Engine.AddSceneObject("UI Root/" + aTip[i + 1] + "/TipUI", typeof(TipUI)).GetComponent<TipUI>().Name = aTip[i];
+		BuildPrefabRows();
 		BuildWorld();
 	}
 
@@ -158,6 +160,63 @@ static class Program
 		Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(MainCameraController)).tag = "MainCamera";
 		Engine.AddSceneObject("DirectionalLight", typeof(Light));
 		Engine.AddSceneObject("ColliderBox", typeof(BoxCollider));
+	}
+	#endregion
+
+	#region Prefab rows
+	/// <summary>The rows that screens' prefabs hold and the code only fills (DESIGN.md, scenes and prefabs, rule 6): the prefab (a Resources path, or
+	/// "SCENE PATH#Component.field" for a prefab that a scene object holds), the list in it, the rows' count (from the code and the tables), and each
+	/// row's parts "Part:Component" (no Part: the row itself; no Component: a blank part). Rows are named by their index, as GetChild makes them.</summary>
+	static readonly string[] saPrefabRows = {
+		"UI/Prefab/ArenaPopup|Main/ArenaUserList/ScrollView/Grid|3|:ArenaUserItemUI LevelLabel:UILabel IconFrame/Icon:UITexture RankLabel:UILabel UserIdLabel:UILabel InfoLabel:UILabel",	// the server's opponents
+		"UI/Prefab/ExpeditionPopup|Main/Map/CastleList|10|:UISprite Select Clear",	// a castle to each ExpeditionReward row
+		"UI/Prefab/DailyDungeonPopup|Main/DayList|6|:UISprite",	// the Day02-Day07 tabs
+		"UI/Prefab/DailyDungeonPopup|Main/DailyDungeonItem/DifficultList|6|Select Icon:UISprite DifficultLabel:UILabel",	// MAX_DIFFICULT
+		"UI/Prefab/TreasureBoxPopup|Main/TreasureBoxList/Grid/2/DailySaleHero/DailyHeroList|3|Icon:UITexture",	// the sale heroes after the weekly one
+		HERO_CELL + "|Open/Equip/QItemList|6|Equip Craft LowLevel Icon:UISprite",	// CharacterData.MAX_EQUIP_COUNT
+		HERO_CELL + "|Open/Skill/SkillItemList|6|Icon:UISprite LockSprite LevelLabel:UILabel",	// a hero's six skills (Character table)
+	};
+	const string HERO_CELL = "UI Root/LobbyUI/HeroMenu/HeroList/ScrollView/Grid#UIReuseGrid.m_CellPrefab";
+
+	/// <summary>Gives the prefabs their rows; a scene object holding a prefab is made with its component. Run with the main scene, whose objects hold some.</summary>
+	static void BuildPrefabRows()
+	{
+		foreach(string sRow in saPrefabRows)
+		{
+			string[] a = sRow.Split('|'), aHolder = a[0].Split('#');
+			GameObject oPrefab;
+			if(aHolder.Length == 1)
+				oPrefab = Resources.Load<GameObject>(a[0]);
+			else
+			{
+				string[] aField = aHolder[1].Split('.');
+				Component c = Engine.AddSceneObject(aHolder[0]).GetComponent(GameType(aField[0]));
+				oPrefab = (GameObject)c.GetType().GetField(aField[1]).GetValue(c);
+			}
+			Transform oList = Child(oPrefab.transform, a[1]);
+			for(int i = 0; i < int.Parse(a[2]); i++)
+				foreach(string sPart in a[3].Split(' '))
+				{
+					string[] aPart = sPart.Split(':');
+					Transform t = Child(oList.GetChild(i), aPart[0]);
+					if(aPart.Length > 1)
+						t.gameObject.GetComponent(GameType(aPart[1]));
+				}
+		}
+	}
+
+	/// <summary>The part at the path as the engine makes it under a prefab: a number is the child at that index (GetChild), a name a child by name (Find).</summary>
+	static Transform Child(Transform t, string sPath)
+	{
+		int iIndex;
+		foreach(string sPart in sPath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			t = int.TryParse(sPart, out iIndex) ? t.GetChild(iIndex) : t.Find(sPart);
+		return t;
+	}
+
+	static Type GameType(string sName)
+	{
+		return typeof(GameManager).Assembly.GetType(sName) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + sName, true);
 	}
 	#endregion
 
