@@ -5,12 +5,13 @@
 //   --pace: real milliseconds slept per frame (default the frame time, 33: real time; a smaller pace runs the game's clocks, such as the
 //   field point recharge, ahead of the server's; real time while a reply is awaited); --version: VersionCheck values.
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
-// put it in double quotes, or leave it bare when the rest of the line tells where it ends.
+// put it in double quotes, or leave it bare when the rest of the line tells where it ends. A part NAME[N] is the Nth child named NAME
+// (from 1: "Grid/BattleHeroItem(Clone)[2]" is the second row; a bare NAME is the first, an active one before inactive ones).
 // The rows that screens' prefabs hold are named by their index ("Grid/0"; see saPrefabRows).
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
 //                             (a GameObject ARG is a path, quoted or bare; its missing parts under prefab-made objects are made, in the order named)
 //   press PATH METHOD [ARG] / release PATH METHOD [ARG]   the same, for press and release handlers
-//   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH
+//   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH (its missing parts under prefab-made objects are made)
 //   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
 //   wait SECONDS              runs the frames of that many seconds
 //   focus on|off              the app gets or loses focus (OnApplicationFocus/OnApplicationPause)
@@ -236,7 +237,7 @@ static class Program
 			case "click":
 			case "press":
 			case "release":
-				if(SplitPath(sRest, 1, out go, out sAfter))
+				if(SplitPath(sRest, 1, false, out go, out sAfter))
 				{
 					string[] a = sAfter.Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 					if(a.Length == 0)
@@ -246,7 +247,7 @@ static class Program
 				}
 				break;
 			case "type":
-				if(SplitPath(sRest, 0, out go, out sAfter))
+				if(SplitPath(sRest, 0, true, out go, out sAfter))
 					SetText(go, sAfter);
 				break;
 			case "key":
@@ -272,8 +273,8 @@ static class Program
 		}
 	}
 
-	/// <summary>The object at a path from the root objects; active objects win over inactive ones of the same name.
-	/// bMake: a missing part is looked up as the engine does (Transform.Find), which makes it under a prefab-made object.</summary>
+	/// <summary>The object at a path from the root objects; active objects win over inactive ones of the same name, and a part NAME[N] is the Nth
+	/// child of that name (from 1). bMake: a missing part is looked up as the engine does (Transform.Find), which makes it under a prefab-made object.</summary>
 	static GameObject Resolve(string sPath, bool bMake = false)
 	{
 		string[] aPart = sPath.Trim('/').Split('/');
@@ -284,11 +285,15 @@ static class Program
 				Transform t = oRoot.transform;
 				for(int i = 1; i < aPart.Length && t != null; i++)
 				{
+					Match m = Regex.Match(aPart[i], @"^(.+)\[(\d+)\]$");
+					string sName = m.Success ? m.Groups[1].Value : aPart[i];
+					int iNth = m.Success ? int.Parse(m.Groups[2].Value) : 0;
 					Transform oNext = null;
 					for(int c = 0; c < t.childCount; c++)
-						if(t.GetChild(c).name == aPart[i] && (oNext == null || (!oNext.gameObject.activeSelf && t.GetChild(c).gameObject.activeSelf)))
+						if(t.GetChild(c).name == sName && (m.Success ? --iNth == 0
+							: oNext == null || (!oNext.gameObject.activeSelf && t.GetChild(c).gameObject.activeSelf)))
 							oNext = t.GetChild(c);
-					t = oNext == null && bMake ? t.Find(aPart[i]) : oNext;
+					t = oNext == null && bMake && !m.Success ? t.Find(aPart[i]) : oNext;
 				}
 				if(t != null && (oFound == null || (!oFound.activeInHierarchy && t.gameObject.activeInHierarchy)))
 					oFound = t.gameObject;
@@ -296,8 +301,9 @@ static class Program
 		return oFound;
 	}
 
-	/// <summary>Splits "PATH rest" where PATH is quoted or the longest run of words naming an object that leaves minAfter words.</summary>
-	static bool SplitPath(string sRest, int minAfter, out GameObject go, out string sAfter)
+	/// <summary>Splits "PATH rest" where PATH is quoted or the longest run of words naming an object that leaves minAfter words.
+	/// bMake: if no object is there, PATH (quoted, or up to the last word with a '/') is looked up as the engine does (Resolve).</summary>
+	static bool SplitPath(string sRest, int minAfter, bool bMake, out GameObject go, out string sAfter)
 	{
 		go = null;
 		sAfter = "";
@@ -306,7 +312,7 @@ static class Program
 			int iEnd = sRest.IndexOf('"', 1);
 			if(iEnd > 0)
 			{
-				go = Resolve(sRest.Substring(1, iEnd - 1));
+				go = Resolve(sRest.Substring(1, iEnd - 1), bMake);
 				sAfter = sRest.Substring(iEnd + 1).Trim();
 			}
 		}
@@ -320,6 +326,14 @@ static class Program
 				if(go != null)
 					sAfter = sRest.Substring(m.Index + m.Length).Trim();
 			}
+			for(int k = oWords.Count - minAfter; k >= 1 && go == null && bMake; k--)
+				if(oWords[k - 1].Value.Contains("/"))
+				{
+					int iEnd = oWords[k - 1].Index + oWords[k - 1].Length;
+					go = Resolve(sRest.Substring(0, iEnd), true);
+					sAfter = sRest.Substring(iEnd).Trim();
+					break;
+				}
 		}
 		if(go == null)
 			Console.WriteLine("no object at: " + sRest);
