@@ -15,7 +15,9 @@
 //   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
 //   wait SECONDS              runs the frames of that many seconds
 //   focus on|off              the app gets or loses focus (OnApplicationFocus/OnApplicationPause)
-//   screen                    prints the active UI: paths, components, label texts and sprite names
+//   pointer X Y               moves the pointer (Input.mousePosition) to the screen point X,Y, e.g. between a press and a release
+//   screen                    prints the main camera's place and the active UI: paths, components, label texts ("..."), sprite names
+//                             (sprite=), textures (texture=), toggles (on/off), bars (fill=) and web views' pages (url=)
 //   quit
 using System;
 using System.Collections.Generic;
@@ -253,6 +255,10 @@ static class Program
 			case "key":
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), sRest, true));
 				break;
+			case "pointer":
+				string[] aXY = sRest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				Engine.MousePosition = new Vector3(float.Parse(aXY[0], CultureInfo.InvariantCulture), float.Parse(aXY[1], CultureInfo.InvariantCulture), 0f);
+				break;
 			case "focus":
 				Engine.SetFocus(sRest == "on");
 				break;
@@ -408,6 +414,8 @@ static class Program
 		foreach(GameObject go in Engine.RootObjects)
 			oRoots.Add(go.name + (go.activeSelf ? "" : " (inactive)"));
 		sb.Append("roots: ").Append(string.Join(", ", oRoots.ToArray())).Append('\n');
+		if(Camera.main != null)
+			sb.Append("camera: position ").Append(Camera.main.transform.position).Append(", rotation ").Append(Camera.main.transform.rotation.eulerAngles).Append('\n');
 		foreach(GameObject go in Engine.RootObjects)
 			if(go.activeSelf && (go.name == "UI Root" || go.GetComponents<UIRoot>().Length > 0))
 				PrintObject(go, sb);
@@ -428,21 +436,32 @@ static class Program
 			sb.Append(" [").Append(string.Join(",", oNames.ToArray())).Append(']');
 		foreach(Component c in go.GetComponents<Component>())
 		{
-			string sText = ReadString(c, "text"), sSprite = ReadString(c, "spriteName");
+			string sText = (string)Read(c, "text", typeof(string)), sSprite = (string)Read(c, "spriteName", typeof(string));
+			string sUrl = (string)Read(c, "mURL", typeof(string));
+			UnityEngine.Object oTexture = (UnityEngine.Object)Read(c, "mainTexture", typeof(Texture));
+			object oValue = Read(c, "value", typeof(bool)), oFill = c is UIProgressBar ? Read(c, "value", typeof(float)) : null;
 			if(!string.IsNullOrEmpty(sText))
 				sb.Append(" \"").Append(sText.Replace("\n", "\\n")).Append('"');
 			if(!string.IsNullOrEmpty(sSprite))
 				sb.Append(" sprite=").Append(sSprite);
+			if(oTexture != null)
+				sb.Append(" texture=").Append(oTexture.name);
+			if(oValue != null)
+				sb.Append((bool)oValue ? " on" : " off");
+			if(oFill != null)
+				sb.Append(" fill=").Append(((float)oFill).ToString("0.00", CultureInfo.InvariantCulture));
+			if(sUrl != null)
+				sb.Append(" url=").Append(sUrl);
 		}
 		sb.Append('\n');
 		for(int i = 0; i < go.transform.childCount; i++)
 			PrintObject(go.transform.GetChild(i).gameObject, sb);
 	}
 
-	static string ReadString(Component c, string sProperty)
+	static object Read(Component c, string sProperty, Type t)
 	{
-		PropertyInfo p = c.GetType().GetProperty(sProperty, typeof(string));
-		return p != null && p.CanRead ? (string)p.GetValue(c, null) : null;
+		PropertyInfo p = c.GetType().GetProperty(sProperty, t);
+		return p != null && p.CanRead ? p.GetValue(c, null) : null;
 	}
 	#endregion
 }
