@@ -1,19 +1,23 @@
-// Stand-in for the Unity player: loads the first scene, runs the frame loop, turns typed commands into clicks and keys, prints the screen.
+// Stand-in for the Unity player: loads the first scene, gives screens' prefabs the rows they hold, runs the frame loop, turns typed commands into clicks and keys, prints the screen.
 //
 // Usage: mono Player.exe [--data DIR] [--resources DIR] [--pace MS] [--version V]
 //   --data: Application.persistentDataPath (PlayerPrefs file too); --resources: where Table/*.bytes are;
 //   --pace: real milliseconds slept per frame (default the frame time, 33: real time; a smaller pace runs the game's clocks, such as the
 //   field point recharge, ahead of the server's; real time while a reply is awaited); --version: VersionCheck values.
 // Commands on standard input, one a line (end of input = quit). PATH starts at a root object ("/UI Root/LoginUI");
-// put it in double quotes, or leave it bare when the rest of the line tells where it ends.
+// put it in double quotes, or leave it bare when the rest of the line tells where it ends. A part NAME[N] is the Nth child named NAME
+// (from 1: "Grid/BattleHeroItem(Clone)[2]" is the second row; a bare NAME is the first, an active one before inactive ones).
+// The rows that screens' prefabs hold are named by their index ("Grid/0"; see saPrefabRows).
 //   click PATH METHOD [ARG]   calls METHOD on the components of the object at PATH, as a button wired to it would
 //                             (a GameObject ARG is a path, quoted or bare; its missing parts under prefab-made objects are made, in the order named)
 //   press PATH METHOD [ARG] / release PATH METHOD [ARG]   the same, for press and release handlers
-//   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH
+//   type PATH TEXT            sets the text of the input field (UIInput/UILabel) at PATH (its missing parts under prefab-made objects are made)
 //   key escape                the back key (Input.GetKeyDown(KeyCode.Escape) for one frame); any KeyCode name works
 //   wait SECONDS              runs the frames of that many seconds
 //   focus on|off              the app gets or loses focus (OnApplicationFocus/OnApplicationPause)
-//   screen                    prints the active UI: paths, components, label texts and sprite names
+//   pointer X Y               moves the pointer (Input.mousePosition) to the screen point X,Y, e.g. between a press and a release
+//   screen                    prints the main camera's place and the active UI: paths, components, label texts ("..."), sprite names
+//                             (sprite=), textures (texture=), toggles (on/off), bars (fill=) and web views' pages (url=)
 //   quit
 using System;
 using System.Collections.Generic;
@@ -127,6 +131,7 @@ static class Program
 			"Campaign", "LobbyUI/HeroMenu/GameMenu/GameMenuList/ScrollView/Grid/CampaignButton" };
 		for(int i = 0; i < aTip.Length; i += 2)
 			Engine.AddSceneObject("UI Root/" + aTip[i + 1] + "/TipUI", typeof(TipUI)).GetComponent<TipUI>().Name = aTip[i];
+		BuildPrefabRows();
 		BuildWorld();
 	}
 
@@ -161,6 +166,63 @@ static class Program
 	}
 	#endregion
 
+	#region Prefab rows
+	/// <summary>The rows that screens' prefabs hold and the code only fills (DESIGN.md, scenes and prefabs, rule 6): the prefab (a Resources path, or
+	/// "SCENE PATH#Component.field" for a prefab that a scene object holds), the list in it, the rows' count (from the code and the tables), and each
+	/// row's parts "Part:Component" (no Part: the row itself; no Component: a blank part). Rows are named by their index, as GetChild makes them.</summary>
+	static readonly string[] saPrefabRows = {
+		"UI/Prefab/ArenaPopup|Main/ArenaUserList/ScrollView/Grid|3|:ArenaUserItemUI LevelLabel:UILabel IconFrame/Icon:UITexture RankLabel:UILabel UserIdLabel:UILabel InfoLabel:UILabel",	// the server's opponents
+		"UI/Prefab/ExpeditionPopup|Main/Map/CastleList|10|:UISprite Select Clear",	// a castle to each ExpeditionReward row
+		"UI/Prefab/DailyDungeonPopup|Main/DayList|6|:UISprite",	// the Day02-Day07 tabs
+		"UI/Prefab/DailyDungeonPopup|Main/DailyDungeonItem/DifficultList|6|Select Icon:UISprite DifficultLabel:UILabel",	// MAX_DIFFICULT
+		"UI/Prefab/TreasureBoxPopup|Main/TreasureBoxList/Grid/2/DailySaleHero/DailyHeroList|3|Icon:UITexture",	// the sale heroes after the weekly one
+		HERO_CELL + "|Open/Equip/QItemList|6|Equip Craft LowLevel Icon:UISprite",	// CharacterData.MAX_EQUIP_COUNT
+		HERO_CELL + "|Open/Skill/SkillItemList|6|Icon:UISprite LockSprite LevelLabel:UILabel",	// a hero's six skills (Character table)
+	};
+	const string HERO_CELL = "UI Root/LobbyUI/HeroMenu/HeroList/ScrollView/Grid#UIReuseGrid.m_CellPrefab";
+
+	/// <summary>Gives the prefabs their rows; a scene object holding a prefab is made with its component. Run with the main scene, whose objects hold some.</summary>
+	static void BuildPrefabRows()
+	{
+		foreach(string sRow in saPrefabRows)
+		{
+			string[] a = sRow.Split('|'), aHolder = a[0].Split('#');
+			GameObject oPrefab;
+			if(aHolder.Length == 1)
+				oPrefab = Resources.Load<GameObject>(a[0]);
+			else
+			{
+				string[] aField = aHolder[1].Split('.');
+				Component c = Engine.AddSceneObject(aHolder[0]).GetComponent(GameType(aField[0]));
+				oPrefab = (GameObject)c.GetType().GetField(aField[1]).GetValue(c);
+			}
+			Transform oList = Child(oPrefab.transform, a[1]);
+			for(int i = 0; i < int.Parse(a[2]); i++)
+				foreach(string sPart in a[3].Split(' '))
+				{
+					string[] aPart = sPart.Split(':');
+					Transform t = Child(oList.GetChild(i), aPart[0]);
+					if(aPart.Length > 1)
+						t.gameObject.GetComponent(GameType(aPart[1]));
+				}
+		}
+	}
+
+	/// <summary>The part at the path as the engine makes it under a prefab: a number is the child at that index (GetChild), a name a child by name (Find).</summary>
+	static Transform Child(Transform t, string sPath)
+	{
+		int iIndex;
+		foreach(string sPart in sPath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			t = int.TryParse(sPart, out iIndex) ? t.GetChild(iIndex) : t.Find(sPart);
+		return t;
+	}
+
+	static Type GameType(string sName)
+	{
+		return typeof(GameManager).Assembly.GetType(sName) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + sName, true);
+	}
+	#endregion
+
 	#region Commands
 	static void Execute(string sLine)
 	{
@@ -177,7 +239,7 @@ static class Program
 			case "click":
 			case "press":
 			case "release":
-				if(SplitPath(sRest, 1, out go, out sAfter))
+				if(SplitPath(sRest, 1, false, out go, out sAfter))
 				{
 					string[] a = sAfter.Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 					if(a.Length == 0)
@@ -187,11 +249,15 @@ static class Program
 				}
 				break;
 			case "type":
-				if(SplitPath(sRest, 0, out go, out sAfter))
+				if(SplitPath(sRest, 0, true, out go, out sAfter))
 					SetText(go, sAfter);
 				break;
 			case "key":
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), sRest, true));
+				break;
+			case "pointer":
+				string[] aXY = sRest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				Engine.MousePosition = new Vector3(float.Parse(aXY[0], CultureInfo.InvariantCulture), float.Parse(aXY[1], CultureInfo.InvariantCulture), 0f);
 				break;
 			case "focus":
 				Engine.SetFocus(sRest == "on");
@@ -213,8 +279,8 @@ static class Program
 		}
 	}
 
-	/// <summary>The object at a path from the root objects; active objects win over inactive ones of the same name.
-	/// bMake: a missing part is looked up as the engine does (Transform.Find), which makes it under a prefab-made object.</summary>
+	/// <summary>The object at a path from the root objects; active objects win over inactive ones of the same name, and a part NAME[N] is the Nth
+	/// child of that name (from 1). bMake: a missing part is looked up as the engine does (Transform.Find), which makes it under a prefab-made object.</summary>
 	static GameObject Resolve(string sPath, bool bMake = false)
 	{
 		string[] aPart = sPath.Trim('/').Split('/');
@@ -225,11 +291,15 @@ static class Program
 				Transform t = oRoot.transform;
 				for(int i = 1; i < aPart.Length && t != null; i++)
 				{
+					Match m = Regex.Match(aPart[i], @"^(.+)\[(\d+)\]$");
+					string sName = m.Success ? m.Groups[1].Value : aPart[i];
+					int iNth = m.Success ? int.Parse(m.Groups[2].Value) : 0;
 					Transform oNext = null;
 					for(int c = 0; c < t.childCount; c++)
-						if(t.GetChild(c).name == aPart[i] && (oNext == null || (!oNext.gameObject.activeSelf && t.GetChild(c).gameObject.activeSelf)))
+						if(t.GetChild(c).name == sName && (m.Success ? --iNth == 0
+							: oNext == null || (!oNext.gameObject.activeSelf && t.GetChild(c).gameObject.activeSelf)))
 							oNext = t.GetChild(c);
-					t = oNext == null && bMake ? t.Find(aPart[i]) : oNext;
+					t = oNext == null && bMake && !m.Success ? t.Find(aPart[i]) : oNext;
 				}
 				if(t != null && (oFound == null || (!oFound.activeInHierarchy && t.gameObject.activeInHierarchy)))
 					oFound = t.gameObject;
@@ -237,8 +307,9 @@ static class Program
 		return oFound;
 	}
 
-	/// <summary>Splits "PATH rest" where PATH is quoted or the longest run of words naming an object that leaves minAfter words.</summary>
-	static bool SplitPath(string sRest, int minAfter, out GameObject go, out string sAfter)
+	/// <summary>Splits "PATH rest" where PATH is quoted or the longest run of words naming an object that leaves minAfter words.
+	/// bMake: if no object is there, PATH (quoted, or up to the last word with a '/') is looked up as the engine does (Resolve).</summary>
+	static bool SplitPath(string sRest, int minAfter, bool bMake, out GameObject go, out string sAfter)
 	{
 		go = null;
 		sAfter = "";
@@ -247,7 +318,7 @@ static class Program
 			int iEnd = sRest.IndexOf('"', 1);
 			if(iEnd > 0)
 			{
-				go = Resolve(sRest.Substring(1, iEnd - 1));
+				go = Resolve(sRest.Substring(1, iEnd - 1), bMake);
 				sAfter = sRest.Substring(iEnd + 1).Trim();
 			}
 		}
@@ -261,6 +332,14 @@ static class Program
 				if(go != null)
 					sAfter = sRest.Substring(m.Index + m.Length).Trim();
 			}
+			for(int k = oWords.Count - minAfter; k >= 1 && go == null && bMake; k--)
+				if(oWords[k - 1].Value.Contains("/"))
+				{
+					int iEnd = oWords[k - 1].Index + oWords[k - 1].Length;
+					go = Resolve(sRest.Substring(0, iEnd), true);
+					sAfter = sRest.Substring(iEnd).Trim();
+					break;
+				}
 		}
 		if(go == null)
 			Console.WriteLine("no object at: " + sRest);
@@ -335,6 +414,8 @@ static class Program
 		foreach(GameObject go in Engine.RootObjects)
 			oRoots.Add(go.name + (go.activeSelf ? "" : " (inactive)"));
 		sb.Append("roots: ").Append(string.Join(", ", oRoots.ToArray())).Append('\n');
+		if(Camera.main != null)
+			sb.Append("camera: position ").Append(Camera.main.transform.position).Append(", rotation ").Append(Camera.main.transform.rotation.eulerAngles).Append('\n');
 		foreach(GameObject go in Engine.RootObjects)
 			if(go.activeSelf && (go.name == "UI Root" || go.GetComponents<UIRoot>().Length > 0))
 				PrintObject(go, sb);
@@ -355,21 +436,32 @@ static class Program
 			sb.Append(" [").Append(string.Join(",", oNames.ToArray())).Append(']');
 		foreach(Component c in go.GetComponents<Component>())
 		{
-			string sText = ReadString(c, "text"), sSprite = ReadString(c, "spriteName");
+			string sText = (string)Read(c, "text", typeof(string)), sSprite = (string)Read(c, "spriteName", typeof(string));
+			string sUrl = (string)Read(c, "mURL", typeof(string));
+			UnityEngine.Object oTexture = (UnityEngine.Object)Read(c, "mainTexture", typeof(Texture));
+			object oValue = Read(c, "value", typeof(bool)), oFill = c is UIProgressBar ? Read(c, "value", typeof(float)) : null;
 			if(!string.IsNullOrEmpty(sText))
 				sb.Append(" \"").Append(sText.Replace("\n", "\\n")).Append('"');
 			if(!string.IsNullOrEmpty(sSprite))
 				sb.Append(" sprite=").Append(sSprite);
+			if(oTexture != null)
+				sb.Append(" texture=").Append(oTexture.name);
+			if(oValue != null)
+				sb.Append((bool)oValue ? " on" : " off");
+			if(oFill != null)
+				sb.Append(" fill=").Append(((float)oFill).ToString("0.00", CultureInfo.InvariantCulture));
+			if(sUrl != null)
+				sb.Append(" url=").Append(sUrl);
 		}
 		sb.Append('\n');
 		for(int i = 0; i < go.transform.childCount; i++)
 			PrintObject(go.transform.GetChild(i).gameObject, sb);
 	}
 
-	static string ReadString(Component c, string sProperty)
+	static object Read(Component c, string sProperty, Type t)
 	{
-		PropertyInfo p = c.GetType().GetProperty(sProperty, typeof(string));
-		return p != null && p.CanRead ? (string)p.GetValue(c, null) : null;
+		PropertyInfo p = c.GetType().GetProperty(sProperty, t);
+		return p != null && p.CanRead ? p.GetValue(c, null) : null;
 	}
 	#endregion
 }
