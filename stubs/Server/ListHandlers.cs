@@ -90,17 +90,17 @@ public class ListHandlers
 		string[] aWord = sLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		uint iCode = 0;
 		int iRate = 0, iMinutes = 0;
-		if(aWord.Length != 4 || !uint.TryParse(aWord[1], out iCode) || GameManager.Instance.mEventTable.Get(iCode) == null
-			|| !int.TryParse(aWord[2], out iRate) || iRate < 2 || !int.TryParse(aWord[3], out iMinutes) || iMinutes < 1)
+		EventData oEventData = aWord.Length == 4 && uint.TryParse(aWord[1], out iCode) ? GameManager.Instance.mEventTable.Get(iCode) : null;
+		if(oEventData == null || !int.TryParse(aWord[2], out iRate) || iRate < 2 || !int.TryParse(aWord[3], out iMinutes) || iMinutes < 1)
 		{
 			return "server: usage: event CODE RATE MINUTES (CODE an event of the event table, RATE 2 or more)";
 		}
 		lock(oStore)
 		{
-			DateTime oNow = DateTime.Now;
+			DateTime oNow = DateTime.Now, oEnd = oNow.AddMinutes(iMinutes);
 			oStore.mEventList.RemoveAll(oEvent => oEvent.miCode == iCode);
-			oStore.mEventList.Add(new ReceiveEvent { miCode = iCode, miRate = iRate, mlStartTime = Wire.DateTimeCode(oNow), mlEndTime = Wire.DateTimeCode(oNow.AddMinutes(iMinutes)) });
-			return "server: event " + iCode + " " + GameManager.Instance.mEventTable.Get(iCode).mName + " x" + iRate + " until " + oNow.AddMinutes(iMinutes).ToString("HH:mm");
+			oStore.mEventList.Add(new ReceiveEvent { miCode = iCode, miRate = iRate, mlStartTime = Wire.DateTimeCode(oNow), mlEndTime = Wire.DateTimeCode(oEnd) });
+			return "server: event " + iCode + " " + oEventData.mName + " x" + iRate + " until " + oEnd.ToString("HH:mm");
 		}
 	}
 
