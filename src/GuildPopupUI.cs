@@ -107,7 +107,7 @@ public class GuildPopupUI : PopupUI {
     }
 
     public void UpdateGuildData() {
-        string lsLevelSpriteName = string.Format("GuildLV_0##", GameManager.Instance.mLevelTable.GetGuildLevel(mGuildInfo.mGuildData.miExp));
+        string lsLevelSpriteName = string.Format("GuildLV_0{0}", GameManager.Instance.mLevelTable.GetGuildLevel(mGuildInfo.mGuildData.miExp));
         mMyGuildGObj.UISprite("LevelSprite", lsLevelSpriteName);
 
         mMyGuildGObj.UITexture("GuildIconFrame/Icon", "UI/Sprite/Unit_Photo/" + mGuildInfo.mGuildData.mIconName);

@@ -105,6 +105,7 @@ public class GuildTests : GameSession
 		Assert.Equal(0, GameManager.Instance.miCubic);
 		Assert.Equal(0u, oAlice.mInfo.miCubic);
 		Assert.Equal("Knights", Label(oGuild, "Main/MyGuild/NameLabel"));
+		Assert.Equal("GuildLV_01", oGuild.transform.FindChild("Main/MyGuild/LevelSprite").GetComponent<UISprite>().spriteName);
 
 		Account oBob = Login("bob");
 		oBob.mInfo.miCubic = 100;
