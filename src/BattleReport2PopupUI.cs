@@ -44,9 +44,9 @@ public class BattleReport2PopupUI : PopupUI
 				TGAddText(AR.miTotalDamage.ToString(), Color.white);	if(AR.miMinDamage == -1)	AR.miMinDamage = 0;	TGAddText(AR.miMinDamage.ToString(), Color.white);	if(AR.miMaxDamage == -1)	AR.miMaxDamage = 0;	TGAddText(AR.miMaxDamage.ToString(), Color.white);
 				TGAddText(AR.miTotalHeal.ToString(), Color.white);		if(AR.miMinHeal == -1)	AR.miMinHeal = 0;	TGAddText(AR.miMinHeal.ToString(), Color.white);	if(AR.miMaxHeal == -1)		AR.miMaxHeal = 0;	TGAddText(AR.miMaxHeal.ToString(), Color.white);
 				TGAddText(AR.miHitCount.ToString(), Color.white);
-				TGAddText(string.Format("{0:F2}", (AR.miHitCount - AR.miDodgeCount) / ((float)AR.miHitCount)), Color.white);
-				TGAddText(string.Format("{0}({1:F2})", AR.miCriticalCount, ((float)AR.miCriticalCount / (float)AR.miHitCount)), Color.white);
-				TGAddText(string.Format("{0}({1:F2})", AR.miDodgeCount, ((float)AR.miDodgeCount / (float)AR.miHitCount)), Color.white);
+				TGAddText(string.Format("{0:F2}", (AR.miHitCount == 0 ? 0f : (AR.miHitCount - AR.miDodgeCount) / ((float)AR.miHitCount))), Color.white);
+				TGAddText(string.Format("{0}({1:F2})", AR.miCriticalCount, (AR.miHitCount == 0 ? 0f : (float)AR.miCriticalCount / (float)AR.miHitCount)), Color.white);
+				TGAddText(string.Format("{0}({1:F2})", AR.miDodgeCount, (AR.miHitCount == 0 ? 0f : (float)AR.miDodgeCount / (float)AR.miHitCount)), Color.white);
 				TGAddText(string.Format("{0:F2}", AR.miTotalDamage / oBattleReportInfo.mfBattleTime), Color.white);
 				TGAddText(string.Format("{0:F2}", AR.miTotalHeal / oBattleReportInfo.mfBattleTime), Color.white);
 				TGNextLine();
@@ -55,7 +55,7 @@ public class BattleReport2PopupUI : PopupUI
 			TGAddText(string.Empty, Color.yellow);	TGAddText("Tot Dam", Color.yellow);	TGAddText("Min Dam", Color.yellow);	TGAddText("Max Dam", Color.yellow);	TGAddText("Def Dam",Color.yellow);	TGAddText("Hit Cnt", Color.yellow);	TGAddText("Hit Rate", Color.yellow);	TGAddText("Dodge", Color.yellow);	TGNextLine();
 			TGAddText(string.Empty, Color.white);
 			ActionReport RAR = CBR.mReceiveActionReport;
-			TGAddText(RAR.miTotalDamage.ToString(), Color.white);	if(RAR.miMinDamage == -1)	RAR.miMinDamage = 0;	TGAddText(RAR.miMinDamage.ToString(), Color.white);	if(RAR.miMaxDamage == -1)	RAR.miMaxDamage = 0;	TGAddText(RAR.miMaxDamage.ToString(), Color.white);	TGAddText(RAR.miTotalDefenceDamage.ToString(), Color.white);	TGAddText(RAR.miHitCount.ToString(), Color.white);	TGAddText(string.Format("{0:F2}", (RAR.miHitCount - RAR.miDodgeCount) / ((float)RAR.miHitCount)), Color.white);	TGAddText(string.Format("{0}({1:F2})", RAR.miDodgeCount, ((float)RAR.miDodgeCount / (float)RAR.miHitCount)), Color.white);	TGNextLine();
+			TGAddText(RAR.miTotalDamage.ToString(), Color.white);	if(RAR.miMinDamage == -1)	RAR.miMinDamage = 0;	TGAddText(RAR.miMinDamage.ToString(), Color.white);	if(RAR.miMaxDamage == -1)	RAR.miMaxDamage = 0;	TGAddText(RAR.miMaxDamage.ToString(), Color.white);	TGAddText(RAR.miTotalDefenceDamage.ToString(), Color.white);	TGAddText(RAR.miHitCount.ToString(), Color.white);	TGAddText(string.Format("{0:F2}", (RAR.miHitCount == 0 ? 0f : (RAR.miHitCount - RAR.miDodgeCount) / ((float)RAR.miHitCount))), Color.white);	TGAddText(string.Format("{0}({1:F2})", RAR.miDodgeCount, (RAR.miHitCount == 0 ? 0f : (float)RAR.miDodgeCount / (float)RAR.miHitCount)), Color.white);	TGNextLine();
 			TGNextLine();
 		}
 
