@@ -388,7 +388,7 @@ public class CampaignPopupUI : PopupUI {
 		else {
 			meStartStageDifficult=eStartStageDifficult;
 			meDifficult=eStartStageDifficult;
-			Macro.UIToggle(mMainGObj,"NormalTabButton",true);
+			Macro.UIToggle(mMainGObj,meDifficult==Difficult.Hard?"HardTabButton":"NormalTabButton",true);
 		}
 		UpdateDifficult();
 		ReceiveHardStageInfoList();
