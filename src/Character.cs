@@ -1027,7 +1027,7 @@ public class Character : UnityEngine.MonoBehaviour
 	private void HealOverTime(StatusEffect oStatusEffect)
 	{
 		int HealValue = 0;
-		if (oStatusEffect.mfApplyTime == -1) {
+		if (oStatusEffect.mfApplyTime == -1 || oStatusEffect.miMaxTickCount == 0) {
 			HealValue = (int)GetStatusEffectValue(oStatusEffect);
 		}
 		else {
@@ -1039,7 +1039,7 @@ public class Character : UnityEngine.MonoBehaviour
 	private void SPRecoveryOverTime(StatusEffect oStatusEffect)
 	{
 		int SPRecoveryValue = 0;
-		if (oStatusEffect.mfApplyTime == -1) {
+		if (oStatusEffect.mfApplyTime == -1 || oStatusEffect.miMaxTickCount == 0) {
 			SPRecoveryValue = (int)GetStatusEffectValue(oStatusEffect);
 		}
 		else {
@@ -1051,7 +1051,7 @@ public class Character : UnityEngine.MonoBehaviour
 	private void AddStatOverTime(StatusEffect oStatusEffect)
 	{
 		int AddStatValue = 0;
-		if (oStatusEffect.mfApplyTime == -1) {
+		if (oStatusEffect.mfApplyTime == -1 || oStatusEffect.miMaxTickCount == 0) {
 			AddStatValue = (int)GetStatusEffectValue(oStatusEffect);
 		}
 		else {
@@ -1074,7 +1074,7 @@ public class Character : UnityEngine.MonoBehaviour
 	private void DamageOverTime(StatusEffect oStatusEffect)
 	{
 		int DamageValue = 0;
-		if (oStatusEffect.mfApplyTime == -1) {
+		if (oStatusEffect.mfApplyTime == -1 || oStatusEffect.miMaxTickCount == 0) {
 			DamageValue = (int)GetStatusEffectValue(oStatusEffect);
 		}
 		else {
@@ -1086,7 +1086,7 @@ public class Character : UnityEngine.MonoBehaviour
 	private void SPDamageOverTime(StatusEffect oStatusEffect)
 	{
 		int SPRecoveryValue = 0;
-		if (oStatusEffect.mfApplyTime == -1) {
+		if (oStatusEffect.mfApplyTime == -1 || oStatusEffect.miMaxTickCount == 0) {
 			SPRecoveryValue = (int)GetStatusEffectValue(oStatusEffect);
 		}
 		else {
@@ -1672,7 +1672,7 @@ public class Character : UnityEngine.MonoBehaviour
 						// 디버프 반사
 						if (IsApplyStatusEffect(StatusEffectType.DebufReflection) && oStatusEffectData.miDebufReflectionCount == 0) {
 							oStatusEffectData.miDebufReflectionCount++;
-							Opponent.AddStatusEffect(Opponent, oStatusEffectData, oSkillData, iSkillLevel, eAddStatusEffectAddPos);
+							Opponent.AddStatusEffect(this, oStatusEffectData, oSkillData, iSkillLevel, eAddStatusEffectAddPos);
 							AddEventTextPanel(LM.GetDic("디버프 반사"), RESISTTEXT_COLOR);
 							return;
 						}
@@ -1691,15 +1691,15 @@ public class Character : UnityEngine.MonoBehaviour
 							AddEventTextPanel(LM.GetDic("수면 저항"), RESISTTEXT_COLOR);
 							return;
 						}
-						else if (oStatusEffectData.meType == StatusEffectType.Petrify && RND < miResistSilence) {
+						else if (oStatusEffectData.meType == StatusEffectType.Petrify && RND < miResistPetrify) {
 							AddEventTextPanel(LM.GetDic("석화 저항"), RESISTTEXT_COLOR);
 							return;
 						}
-						else if (oStatusEffectData.meType == StatusEffectType.Freeze && RND < miResistSilence) {
+						else if (oStatusEffectData.meType == StatusEffectType.Freeze && RND < miResistFreeze) {
 							AddEventTextPanel(LM.GetDic("빙결 저항"), RESISTTEXT_COLOR);
 							return;
 						}
-						else if (oStatusEffectData.meType == StatusEffectType.MindControl && RND < miResistSilence) {
+						else if (oStatusEffectData.meType == StatusEffectType.MindControl && RND < miResistMindControl) {
 							AddEventTextPanel(LM.GetDic("매혹 저항"), RESISTTEXT_COLOR);
 							return;
 						}
@@ -2028,7 +2028,11 @@ public class Character : UnityEngine.MonoBehaviour
 							AddStatusEffectText(oStatusEffectData);
 							foreach (StatusEffect oRemoveStatusEffect in mStatusEffectList.ToArray()) {
 								if (oRemoveStatusEffect.mSEData.IsDebuf()) {
-									mStatusEffectList.Remove(oRemoveStatusEffect);
+									if (oRemoveStatusEffect.mSEData.meType == StatusEffectType.Stun || oRemoveStatusEffect.mSEData.meType == StatusEffectType.Sleep) {
+										mAnimator.SetFloat("Stun", -1);
+										mbActionStop = false;
+									}
+									RemoveStatusEffect(oRemoveStatusEffect);
 								}
 							}
 							return;
@@ -2127,8 +2131,8 @@ public class Character : UnityEngine.MonoBehaviour
 			// 우선 순위대로 정렬
 			UnityEngine.Vector3 thisPos = transform.position;
 			for (int i = 0; i < CharacterList.Count; i++) {
-				Character TempCharacter = CharacterList[i];
 				for (int j = i; j < CharacterList.Count; j++) {
+					Character TempCharacter = CharacterList[i];
 					Character ChildCharacter = CharacterList[j];
 					if (TargetType.MinHP == eTargetType) {
 						if (TempCharacter.miHP > ChildCharacter.miHP) {
@@ -2799,7 +2803,7 @@ public class Character : UnityEngine.MonoBehaviour
 						else if (mCurSkillData.meHPActionType == SkillData.HPActionType.Heal) {
 							oCharacter.Heal(this, mCurSkillData, miCurSkillLevel, AttackRate, eAttribute, mCurSkillData.mName);
 						}
-						if (AniEvent.stringParameter.Length > 0) {
+						if (Cmd != null) {
 							RunEventCommand(Cmd, oCharacter);
 						}
 						oCharacter.DeadAirbone(this);
@@ -3256,7 +3260,7 @@ public class Character : UnityEngine.MonoBehaviour
 		int OpponentMATK = Healer.miMATK;
 		if (oSkillData == null) {
 			float fTimeRatio = mfATKInterval / ATKINTERVAL_REF_TIME;
-			OpponentPATK = (int)(OpponentPATK * fTimeRatio);
+			OpponentMATK = (int)(OpponentMATK * fTimeRatio);
 		}
 		else {
 			if (iSkillLevel > 0) {	
@@ -3287,6 +3291,12 @@ public class Character : UnityEngine.MonoBehaviour
 	{
 		miHP += miHPRegen;
 		miSP += miSPRegen;
+		if (miHP > miMaxHP) {
+			miHP = miMaxHP;
+		}
+		if (miSP > miMaxSP) {
+			miSP = miMaxSP;
+		}
 		AddEffect(EffectOriginType.ChildCharacter, "Heal_01");
 	}
 	public float GetMaxVelocityMagnitue()
@@ -3652,7 +3662,7 @@ public class Character : UnityEngine.MonoBehaviour
 	{
 		for (int i = 0; i < mCharacterData.maSkillData.Length; i++) {
 			SkillData oSkillData = mCharacterData.maSkillData[i];
-			if (oSkillData.meType == SkillData.Type.SPActive) {
+			if (oSkillData != null && oSkillData.meType == SkillData.Type.SPActive) {
 				AddSP(-1000);
 				AddSP(miReduceSPCost);
 				CastSkill(oSkillData, i);
