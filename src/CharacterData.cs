@@ -723,7 +723,7 @@ public class CharacterData {
 	{
 		for(int i=0; i<miaEquipItemCode.Length; i++)
 		{
-			if(miaEquipItemCode[i] == 0)
+			if(miaEquipItemCode[i] != 0)
 			{
 				uint EnhanceLevel = miaEquipItemCode[i] / (uint)1e8;
 				if(EnhanceLevel > 1)
