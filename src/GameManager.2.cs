@@ -35,7 +35,7 @@ public class MailItemUI : UIReuseScrollViewCell
         oMailMsgAnchor.enabled = true;
 
         GameObject oItemList = transform.FindChild( "ItemList" ).gameObject;
-        for ( int i = 0; i < oMail.meaRewardType.Length; i++ )
+        for ( int i = 0; i < oItemList.transform.childCount; i++ )
         {
             oItemList.transform.GetChild( i ).gameObject.SetActive( false );
         }
