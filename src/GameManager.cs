@@ -22,28 +22,28 @@ public class GameManager : MonoBehaviour {
 	
 	[Header("---User Data---")]
 	public string				mUserIcon = null;
-	private int					_miUserLevel = 0;
+	private int					_miUserLevel = Shuffle ( 0 );
 	public int					miUserLevel
 	{
 		get { return Unshuffle ( _miUserLevel ); }
 		set { _miUserLevel = Shuffle ( value ); }
 	}
 	
-	private int					_miUserExp = 0;
+	private int					_miUserExp = Shuffle ( 0 );
 	public int					miUserExp
 	{
 		get { return Unshuffle ( _miUserExp ); }
 		set { _miUserExp = Shuffle ( value ); }
 	}
 	
-	private int					_miHeroExp = 0;
+	private int					_miHeroExp = Shuffle ( 0 );
 	public int					miHeroExp
 	{
 		get { return Unshuffle ( _miHeroExp ); }
 		set { _miHeroExp = Shuffle ( value ); }
 	}
 	
-	private int					_miCubic = 0;
+	private int					_miCubic = Shuffle ( 0 );
 	public int					miCubic
 	{
 		get { return Unshuffle ( _miCubic ); }
@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
 	public bool					mbGetDailyCubic = false;
 	public DateTime				mDailyCubicLocalEndDateTime;
 	
-	private int					_miBuyCubic = 0;
+	private int					_miBuyCubic = Shuffle ( 0 );
 	public int					miBuyCubic
 	{
 		get { return Unshuffle ( _miBuyCubic ); }
@@ -61,28 +61,28 @@ public class GameManager : MonoBehaviour {
 	}
 
 	
-	private int					_miGold = 0;
+	private int					_miGold = Shuffle ( 0 );
 	public int					miGold
 	{
 		get { return Unshuffle ( _miGold ); }
 		set { _miGold = Shuffle ( value ); }
 	}
 	
-	private int					_miArenaCoin = 0;
+	private int					_miArenaCoin = Shuffle ( 0 );
 	public int					miArenaCoin
 	{
 		get { return Unshuffle ( _miArenaCoin ); }
 		set { _miArenaCoin = Shuffle ( value ); }
 	}
 	
-	private int					_miExpeditionCoin = 0;
+	private int					_miExpeditionCoin = Shuffle ( 0 );
 	public int					miExpeditionCoin
 	{
 		get { return Unshuffle ( _miExpeditionCoin ); }
 		set { _miExpeditionCoin = Shuffle ( value ); }
 	}
 
-	private int					_miGuildCoin = 0;
+	private int					_miGuildCoin = Shuffle ( 0 );
 	public int					miGuildCoin
 	{
 		get { return Unshuffle ( _miGuildCoin ); }
@@ -92,14 +92,14 @@ public class GameManager : MonoBehaviour {
 	[Header("---Field Data---")]
 	public FieldType			meFieldType;
 	
-	private int					_miClearNormalFieldLevel = 0;
+	private int					_miClearNormalFieldLevel = Shuffle ( 0 );
 	public int					miClearNormalFieldLevel
 	{
 		get { return Unshuffle ( _miClearNormalFieldLevel ); }
 		set { _miClearNormalFieldLevel = Shuffle ( value ); }
 	}
 	
-	private int					_miLastNormalFieldLevel;
+	private int					_miLastNormalFieldLevel = Shuffle ( 0 );
 	public int					miLastNormalFieldLevel
 	{
 		get { return Unshuffle ( _miLastNormalFieldLevel ); }
@@ -107,14 +107,14 @@ public class GameManager : MonoBehaviour {
 	}
 	public FieldStatus			meLastNormalFieldStatus;
 
-	private int					_miClearHardFieldLevel = 0;
+	private int					_miClearHardFieldLevel = Shuffle ( 0 );
 	public int					miClearHardFieldLevel
 	{
 		get { return Unshuffle ( _miClearHardFieldLevel ); }
 		set { _miClearHardFieldLevel = Shuffle ( value ); }
 	}
 	
-	private int					_miLastHardFieldLevel;
+	private int					_miLastHardFieldLevel = Shuffle ( 0 );
 	public int					miLastHardFieldLevel
 	{
 		get { return Unshuffle ( _miLastHardFieldLevel ); }
@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	
-	private int					_miFieldPoint = 0;
+	private int					_miFieldPoint = Shuffle ( 0 );
 	public int					miFieldPoint
 	{
 		get { return Unshuffle ( _miFieldPoint ); }
@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour {
 	}
 	public float				mfFieldPointRemainSec = 0;
 	 
-	private int					_miFieldPointRechargeCount = 0;
+	private int					_miFieldPointRechargeCount = Shuffle ( 0 );
 	public int					miFieldPointRechargeCount
 	{
 		get { return Unshuffle ( _miFieldPointRechargeCount ); }
@@ -235,7 +235,7 @@ public class GameManager : MonoBehaviour {
 	
 	public int					miAdDailyCount = 0;
 	
-	public int					_miAdRemainTime = 0;
+	public int					_miAdRemainTime = ShuffleF ( 0.0f );
 	public float				mfAdRemainTime
 	{
 		get { return UnshuffleF ( _miAdRemainTime ); }
@@ -248,21 +248,21 @@ public class GameManager : MonoBehaviour {
 	public List<Item>			mDropItemList = new List<Item>();
 	public RewardData			mRandomBoxRewardData = new RewardData();
 	
-	private int					_miBattleRewardUserExp = 0;
+	private int					_miBattleRewardUserExp = Shuffle ( 0 );
 	public int					miBattleRewardUserExp
 	{
 		get { return Unshuffle ( _miBattleRewardUserExp ); }
 		set { _miBattleRewardUserExp = Shuffle ( value ); }
 	}
 	
-	private int					_miBattleRewardHeroExp = 0;
+	private int					_miBattleRewardHeroExp = Shuffle ( 0 );
 	public int					miBattleRewardHeroExp
 	{
 		get { return Unshuffle ( _miBattleRewardHeroExp ); }
 		set { _miBattleRewardHeroExp = Shuffle ( value ); }
 	}
 	
-	private int					_miBattleRewardGold = 0;
+	private int					_miBattleRewardGold = Shuffle ( 0 );
 	public int					miBattleRewardGold
 	{
 		get { return Unshuffle ( _miBattleRewardGold ); }
@@ -722,7 +722,7 @@ public class GameManager : MonoBehaviour {
 	public static bool IsValidNetName( string Name, int iMaxLen )
 	{
 		char[] ac = Name.ToCharArray();
-		if ( ac.Length == 0 || ac.Length > 20 ) 
+		if ( ac.Length == 0 || ac.Length > iMaxLen ) 
 		{
 			return false;
 		}
@@ -3936,6 +3936,7 @@ public class GameManager : MonoBehaviour {
 				Destroy ( oStageDialoguePanel.gameObject );
 				
 				if ( mbFieldBattle == false ) {
+					mbStageDialogue = false;
 					yield break;
 				}
 			}
