@@ -8,7 +8,7 @@ public class GuildData {
     private string _mCountryCode;
     public string mCountryCode
     {
-        get { return _mCountryCode.ToUpper(); }
+        get { return _mCountryCode == null ? null : _mCountryCode.ToUpper(); }
         set { _mCountryCode = value; }
     }
     public int miExp;
