@@ -149,7 +149,7 @@ public class IPacketStream {
 	//----------------------------------------------------------------------------------------
 	public char ReadChar() {
 		char cValue = BitConverter.ToChar(this.mBaBuf, this.miPointer);
-		this.miPointer += 1;
+		this.miPointer += 2;
 
 		return cValue;
 	}
