@@ -4,7 +4,6 @@ public enum ItemType
 {
 	All					= -1,
 	None				= 0,
-	NONE				= None,
 	Equipment			= 1,
 	Material1			= 2,
 	Material2			= 3,

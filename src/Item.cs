@@ -80,7 +80,7 @@ public class Item
         {
             sItemTypeString = LM.GetDic("전체");
         }
-        else if (eItemType == ItemType.NONE)
+        else if (eItemType == ItemType.None)
         {
             sItemTypeString = LM.GetDic("없음");
         }
