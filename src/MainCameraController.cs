@@ -20,6 +20,7 @@ public class MainCameraController : MonoBehaviour
 	// 카메라
 	private bool mbShakeCamera;
 	private Vector3 mShakeOriginalPos;
+	private Coroutine mShakeCoroutine;
 	private Camera mCamera;
 	private TweenOrthoSize mTweenOrthoSize;
 	private bool mbFocusPosition;
@@ -81,7 +82,11 @@ public class MainCameraController : MonoBehaviour
 	}
 	public void ShakeCamera(float fShakeIntensity, float fShakeDecay)
 	{
-		StartCoroutine(ShakeCameraRoutine(fShakeIntensity, fShakeDecay));
+		if(mShakeCoroutine != null)
+		{
+			StopCoroutine(mShakeCoroutine);
+		}
+		mShakeCoroutine = StartCoroutine(ShakeCameraRoutine(fShakeIntensity, fShakeDecay));
 	}
 	
 	public float GetToPosMagnitue(Vector3 Pos)
