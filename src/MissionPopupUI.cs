@@ -182,7 +182,7 @@ public class MissionPopupUI : PopupUI
         for (int i = 0; i < mMissionGroupListGridGObj.transform.childCount; i++)
         {
             Transform t = mMissionGroupListGridGObj.transform.GetChild(i);
-            if (i == iIndex)
+            if (t.GetComponent<MissionGroupItemUI>().miIndex == iIndex)
             {
                 t.transform.FindChild("Select").gameObject.SetActive(true);
             }
