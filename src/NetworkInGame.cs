@@ -1382,13 +1382,13 @@ public class NetworkInGame : MonoBehaviour
 			iReadSize += iStructSize;
 			ReceiveHero sReceiveHero = (ReceiveHero)Packet.ByteToStructure(baStruct, typeof(ReceiveHero));
 
-			CharacterData oCharacterData = GameManager.Instance.mCharacterTable.Get(sReceiveHero.miCode).Copy();
+			CharacterData oCharacterData = GameManager.Instance.mCharacterTable.Get(sReceiveHero.miCode);
 			if (oCharacterData != null)
 			{
+                oCharacterData = oCharacterData.Copy();
                 oCharacterData.SetReceiveHeroData(sReceiveHero);
+                oArenaPopupUI.mEnemyUserData.mBattleHeroDataList.Add(oCharacterData);
             }
-
-            oArenaPopupUI.mEnemyUserData.mBattleHeroDataList.Add(oCharacterData);
 		}
 
 		return iReadSize;
