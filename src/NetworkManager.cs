@@ -205,7 +205,10 @@ public class NetworkManager : NetworkSocket
 		byte[] BaData = new byte[BaSendData.Length-4];
 		Buffer.BlockCopy(BaSendData, 4, BaData, 0, BaSendData.Length-4);
 		
-		mRC4.EnCode(ref BaData, BaData.Length, scStreamKey);
+		lock(mRC4)
+		{
+			mRC4.EnCode(ref BaData, BaData.Length, scStreamKey);
+		}
 		
 		//Final Packet
 		byte[] BaFinal = new byte[4 + scSwapKey.Length + BaData.Length];
@@ -375,6 +378,8 @@ public class NetworkManager : NetworkSocket
 			}
 		}
 		
+		lock(mPacketReceiveQueue)
+		{
 		if(mPacketReceiveQueue.Count > 0)
 		{
 			ReceivePacket oReceivePacket = (ReceivePacket)mPacketReceiveQueue.Peek();
@@ -388,6 +393,7 @@ public class NetworkManager : NetworkSocket
 				mMultiDelegateRecviePacket(mBackupReceivePacket);
 			}
 		}
+		}
 	}
 	
 	//-----------------------------------------------------------
@@ -397,8 +403,10 @@ public class NetworkManager : NetworkSocket
 	{
 		UpdatePacket();
 		
-		while(mPacketReceiveQueue.Count > 0)
+		int iPrevReceiveCount = -1;
+		while(mPacketReceiveQueue.Count > 0 && mPacketReceiveQueue.Count != iPrevReceiveCount)
 		{
+			iPrevReceiveCount = mPacketReceiveQueue.Count;
 			UpdatePacket();
 		}
 		
@@ -482,7 +490,7 @@ public class NetworkManager : NetworkSocket
 						oPacketStream.StartReadStream();
 						
 						int iHeaderSize = 8;
-						int iPacketSize = oPacketStream.ReadInt32() - 4;
+						int iPacketSize = iRecv < iHeaderSize ? int.MaxValue - iHeaderSize : oPacketStream.ReadInt32() - 4;
 						if (iPacketSize < 2 || iPacketSize > int.MaxValue - iHeaderSize)
 						{
 							UnityEngine.Debug.Log("잘못된 패킷 크기 : " + iPacketSize);
@@ -519,7 +527,10 @@ public class NetworkManager : NetworkSocket
 							Buffer.BlockCopy(baTemp, iHeaderSize, Data, 0, iPacketSize);
 							
 							sbyte[] scDeKey = RC4.SwapKey(scStreamKey);
-							mRC4.EnCode(ref Data, Data.Length, scDeKey);
+							lock(mRC4)
+							{
+								mRC4.EnCode(ref Data, Data.Length, scDeKey);
+							}
 							
 							IPacketStream oPacketStream2 = new IPacketStream(Data);
 							
@@ -533,7 +544,10 @@ public class NetworkManager : NetworkSocket
 							oReceivePacket.miPacketType = (short)vPacketType;
 							oReceivePacket.mBaPacketData = new byte[iPacketSize - 2];
 							Buffer.BlockCopy(Data, 2, oReceivePacket.mBaPacketData, 0, oReceivePacket.mBaPacketData.Length);
-							mPacketReceiveQueue.Enqueue(oReceivePacket);
+							lock(mPacketReceiveQueue)
+							{
+								mPacketReceiveQueue.Enqueue(oReceivePacket);
+							}
 
 							//Data는 iHeaderSize + iPacketSize 갯수만큼이다.
 							iPacketSize += iHeaderSize;
