@@ -41,6 +41,12 @@ public class ParticleTrail : MonoBehaviour
 		{
 			GameObject lGObj = GetTrailGObj(i);
 			lGObj.transform.position = maParticle[i].position;			
+			lGObj.SetActive(true);
+		}
+		
+		for (int i = lNumParticlesAlive; i < mTrailList.Count; i++)
+		{
+			mTrailList[i].SetActive(false);
 		}
 	}
 }
