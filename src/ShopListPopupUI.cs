@@ -19,6 +19,13 @@ public class ShopListPopupUI : PopupUI
 	
 	public void UpdateShopList()
 	{
+		for(int c=mShopListGrid.transform.childCount-1;c>=0;--c)
+		{
+			Transform oOldChild = mShopListGrid.transform.GetChild(c);
+			oOldChild.parent = null;
+			Destroy(oOldChild.gameObject);
+		}
+
 		VIPData oCurVIPData = GameManager.Instance.GetCurVIPData();
 		for(int i=0;i<GameManager.Instance.mShopTable.miCount;++i)
 		{
