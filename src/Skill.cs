@@ -59,12 +59,12 @@ public class SkillData
 
     public float GetPATKRate(int iLevel)
     {
-        return miPATK + ((iLevel - 1) * miPATKGrowth / 100);
+        return miPATK + ((iLevel - 1) * miPATKGrowth / 100f);
     }
 
     public float GetMATKRate(int iLevel)
     {
-        return miMATK + ((iLevel - 1) * miMATKGrowth / 100);
+        return miMATK + ((iLevel - 1) * miMATKGrowth / 100f);
     }
 
     public ATKAttribute GetATKAttribute()
@@ -173,7 +173,7 @@ public class SkillTable : TextParse
         oSkillData.mOurSEData.mfApplyTimeGrowth = (float)Convert.ToDouble(StringList.Dequeue());
         oSkillData.mOurSEData.meStatusType = (StatusType)(int)Convert.ToDouble(StringList.Dequeue());
         oSkillData.mOurSEData.mdStatusValue = Convert.ToDouble(StringList.Dequeue());
-        oSkillData.mOurSEData.mdStatusValueGrowth = Convert.ToInt32(StringList.Dequeue());
+        oSkillData.mOurSEData.mdStatusValueGrowth = Convert.ToDouble(StringList.Dequeue());
         oSkillData.mOpponentSEData.meType = (StatusEffectType)Convert.ToInt32(StringList.Dequeue());
         oSkillData.mOpponentSEData.meTarget = (TargetType)Convert.ToInt32(StringList.Dequeue());
         oSkillData.mOpponentSEData.miTargetCount = Convert.ToInt32(StringList.Dequeue());
