@@ -144,11 +144,13 @@ public class SoundManager : MonoBehaviour
             mBGMAudioSource.volume = mfBGMVolume;
         }
         mBGMAudioSource.Play();
+        mCurBGMAudioClipName = AudioClipName;
     }
 
     public void StopBGM()
     {
         mBGMAudioSource.Stop();
+        mCurBGMAudioClipName = string.Empty;
     }
 
     public void ChanageBGMVolume(float fBGMVolume)
