@@ -143,7 +143,7 @@ public class StatusEffectData
         {
             szRet = LM.GetDic("사망시 생명 흡수");
         }
-        else if (eStatusEffectType == StatusEffectType.StealDeathHP)
+        else if (eStatusEffectType == StatusEffectType.StealDeathSP)
         {
             szRet = LM.GetDic("사망시 기력 흡수");
         }
@@ -305,7 +305,7 @@ public class StatusEffectData
         {
             szRet = "%";
         }
-        else if (eStatusEffectType == StatusEffectType.StealDeathHP)
+        else if (eStatusEffectType == StatusEffectType.StealDeathSP)
         {
             szRet = "%";
         }
@@ -333,6 +333,8 @@ public class StatusEffectData
         oStatusEffectData.meType = meType;
         oStatusEffectData.meTarget = meTarget;
         oStatusEffectData.miTargetCount = miTargetCount;
+        oStatusEffectData.meCondition = meCondition;
+        oStatusEffectData.miDebufReflectionCount = miDebufReflectionCount;
         oStatusEffectData.mfApplyTime = mfApplyTime;
         oStatusEffectData.mfApplyTimeGrowth = mfApplyTimeGrowth;
         oStatusEffectData.meStatusType = meStatusType;
