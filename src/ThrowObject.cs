@@ -140,6 +140,9 @@ public class ThrowObject : MonoBehaviour {
 				}
                 if(!mbPenetration) {
                     DestroyObject(gameObject);
+                    if(meType == Type.Line) {
+                        return;
+                    }
                 }
 			}
 		}
