@@ -41,12 +41,16 @@ public class TipTable : TextParse {
 				TipData oTipData	= new TipData();
 				ReadStringData(oTipData, StringList);
 				TipData oOriginTipData = Get(oTipData.mName);
-				oOriginTipData.mText				= oTipData.mText;
+				if (oOriginTipData != null) {
+					oOriginTipData.mText				= oTipData.mText;
+				}
 			}
 			else {
 				string Name					= (string)StringList.Dequeue();
 				TipData oOriginTipData		= Get(Name);
-				oOriginTipData.mText		= (string)StringList.Dequeue();
+				if (oOriginTipData != null) {
+					oOriginTipData.mText		= (string)StringList.Dequeue();
+				}
 			}
 		}
 		mStringArrayList.Clear();
