@@ -16,7 +16,7 @@ public class UVAnimation2 : MonoBehaviour
 
 		foreach( Material tMaterial in rend.materials )
 		{
-			if( materialName == "All" || materialName == tMaterial.name )
+			if( materialName == "All" || materialName == tMaterial.name || materialName + " (Instance)" == tMaterial.name )
 				tMaterial.SetTextureOffset ("_MainTex", new Vector2(offset, 0));
 		}
 	}
