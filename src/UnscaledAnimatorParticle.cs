@@ -19,6 +19,6 @@ public class UnscaledAnimatorParticle : MonoBehaviour
 	void Update ()
 	{
 		foreach( ParticleSystem tParticleSystem in maParticleSystem )
-			tParticleSystem.Simulate( Time.unscaledDeltaTime, true, false);
+			tParticleSystem.Simulate( Time.unscaledDeltaTime, false, false);
 	}
 }
