@@ -110,7 +110,7 @@ public class VIPPopupUI : PopupUI
 		int iCurCubic;
 		int iCurMaxCubic;
 		GameManager.Instance.GetCurVIPCubic( out iCurCubic, out iCurMaxCubic );
-		Macro.UIProgressBar( tCurVIP, "VIPCubicGauge", (float)iCurCubic/(float)iCurMaxCubic );
+		Macro.UIProgressBar( tCurVIP, "VIPCubicGauge", iCurMaxCubic > 0 ? (float)iCurCubic/(float)iCurMaxCubic : 1f );
 		Macro.UILabel( tCurVIP, "VIPCubicGauge/TextLabel", iCurCubic+"/"+iCurMaxCubic );
 		Macro.UILabel( tCurVIP, "NextCubicLabel/CubicLabel", "C"+(iCurMaxCubic-iCurCubic) );
 
