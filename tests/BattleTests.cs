@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -101,6 +102,15 @@ public class BattleTests : GameSession
 		oGM.mFieldUI.ClickAutoSkillButton();
 		Assert.True(oGM.mFieldUI.GetAutoSkill());
 		Assert.All(Players(), o => Assert.True(o.mbAutoSkill));
+
+		// A lowest-HP target (the heal skill's MinHP) among three heroes with HP 30, 10 and 20 is the one with 10.
+		List<Character> aHero = Players().GetRange(0, 3);
+		aHero[0].miHP = 30;
+		aHero[1].miHP = 10;
+		aHero[2].miHP = 20;
+		MethodInfo oGetTargets = typeof(Character).GetMethod("GetTargetCharacterList", BindingFlags.Instance | BindingFlags.NonPublic);
+		List<Character> aTarget = (List<Character>)oGetTargets.Invoke(oHero, new object[] { new List<Character>(aHero), TargetType.MinHP, 1 });
+		Assert.Same(aHero[1], aTarget[0]);
 	}
 
 	[Fact]
@@ -111,6 +121,10 @@ public class BattleTests : GameSession
 		GameManager oGM = GameManager.Instance;
 		RunUntil(() => oGM.mbBattlePlay && Enemies().Count > 0, "the battle");
 		FieldUI oFieldUI = oGM.mFieldUI;
+		// Before any hit, the report's critical and dodge rates read 0, not NaN.
+		oFieldUI.ClickViewBattleReportButton();
+		Assert.DoesNotContain(Find("/UI Root/BattleReport2").GetComponentsInChildren<UILabel>(), o => o.text == "0(NaN)");
+		oGM.HideBattleReport2Popup();
 		Engine.MousePosition = new Vector3(100f, 100f, 0f);
 		oFieldUI.PressScreen();
 		Engine.MousePosition = new Vector3(300f, 150f, 0f);
