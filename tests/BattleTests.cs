@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18-21 and 51-53 (the field battle): the auto field battle from login to its end, its FIELD_LOOP reward and the next
+/// The field battle: the auto field battle from login to its end, its FIELD_LOOP reward and the next
 /// battle, with stubs/Server in this process.
 /// </summary>
 [Collection("Engine")]
@@ -31,7 +31,7 @@ public class BattleTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job18_FieldBattleFromTheLobbyEndsPaysItsRewardAndGoesOn()
+	public void FieldBattleFromTheLobbyEndsPaysItsRewardAndGoesOn()
 	{
 		StartServer();
 		EnterLobby("fighter", "fighter");
@@ -59,7 +59,7 @@ public class BattleTests : GameSession
 	}
 
 	[Fact]
-	public void Job19_EditTheFieldDeckSavesItAndRestartsTheBattle()
+	public void EditTheFieldDeckSavesItAndRestartsTheBattle()
 	{
 		StartServer();
 		EnterLobby("decker", "decker");
@@ -76,7 +76,7 @@ public class BattleTests : GameSession
 	}
 
 	[Fact]
-	public void Job20_SPSkillByHandAndTheAutoSkillToggle()
+	public void SPSkillByHandAndTheAutoSkillToggle()
 	{
 		StartServer();
 		EnterLobby("caster", "caster");
@@ -114,7 +114,7 @@ public class BattleTests : GameSession
 	}
 
 	[Fact]
-	public void Job21_51_52_BattleViewsReportDebugAndTheBattleTestWithPause()
+	public void BattleViewsReportDebugAndTheBattleTestWithPause()
 	{
 		StartServer();
 		EnterLobby("tester", "tester");

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 42-43 (guilds) through the game's own screens, with stubs/Server run in this process on free loopback ports;
+/// Guilds through the game's own screens, with stubs/Server run in this process on free loopback ports;
 /// the users take turns on the one engine, each on a device (PlayerPrefs folder) of their own. A request sent
 /// straight to the dispatcher stands for a user on another device.
 /// </summary>
@@ -88,7 +88,7 @@ public class GuildTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job42_CreateSearchJoinAndTheirRefusals()
+	public void CreateSearchJoinAndTheirRefusals()
 	{
 		StartServer(o => o.mServerValue.miGuildMaxMemberCount = 2);
 		Account oAlice = Login("alice");
@@ -143,7 +143,7 @@ public class GuildTests : GameSession
 	}
 
 	[Fact]
-	public void Job43_ViewWithdrawAndTheMastersManagement()
+	public void ViewWithdrawAndTheMastersManagement()
 	{
 		StartServer(o => o.mServerValue.miGuildMaxMemberCount = 30);
 		Account oAlice = Login("alice");

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 33-38 (inventory, item popup, enhance, sell, exp potion, craft and random box) from the lobby after a login,
+/// The inventory, item popup, enhance, sell, exp potion, craft and random box from the lobby after a login,
 /// against stubs/Server run in an AppDomain of its own (its GameManager apart from the game's), where the test gives
 /// the account its items before the game logs in with the stored id.
 /// </summary>
@@ -164,7 +164,7 @@ public class ItemTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job33_InventoryBrowseExtraCellsAndFilter()
+	public void InventoryBrowseExtraCellsAndFilter()
 	{
 		StartServer();
 		mServer.SetItem(USER_ID, SWORD1, 1);
@@ -190,7 +190,7 @@ public class ItemTests : GameSession
 	}
 
 	[Fact]
-	public void Job34_ItemInfoEquipAndStageMove()
+	public void ItemInfoEquipAndStageMove()
 	{
 		StartServer();
 		mServer.SetItem(USER_ID, SWORD1, 1);
@@ -222,7 +222,7 @@ public class ItemTests : GameSession
 	}
 
 	[Fact]
-	public void Job35_EnhanceAnEquippedItem()
+	public void EnhanceAnEquippedItem()
 	{
 		StartServer();
 		mServer.SetEquip(USER_ID, 0, 0, SWORD1);
@@ -250,7 +250,7 @@ public class ItemTests : GameSession
 	}
 
 	[Fact]
-	public void Job36_SellItems()
+	public void SellItems()
 	{
 		StartServer();
 		mServer.SetItem(USER_ID, STONE, 4);
@@ -273,7 +273,7 @@ public class ItemTests : GameSession
 	}
 
 	[Fact]
-	public void Job37_UseExpPotions()
+	public void UseExpPotions()
 	{
 		StartServer();
 		mServer.SetItem(USER_ID, POTION, 3);
@@ -296,7 +296,7 @@ public class ItemTests : GameSession
 	}
 
 	[Fact]
-	public void Job38_CraftAndOpenARandomBox()
+	public void CraftAndOpenARandomBox()
 	{
 		StartServer();
 		mServer.SetItem(USER_ID, SWORD2, 1);

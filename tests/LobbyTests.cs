@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 to 20: the lobby after login, driven through LobbyUI and the screens it opens; requests stay queued
+// The lobby after login, driven through LobbyUI and the screens it opens; requests stay queued
 // (no server here) and replies are fed to NetworkInGame.OnReceive as the network thread would.
 [Collection("Engine")]
 public class LobbyTests
@@ -105,7 +105,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job07_LobbyShowsUserAndHeroesAndItsMenusOpenTheirScreens()
+	public void LobbyShowsUserAndHeroesAndItsMenusOpenTheirScreens()
 	{
 		LobbyUI oLobby = StartLobby();
 		Assert.Equal("Lv.5", LobbyLabel("Top/UserLevelButton/LevelLabel"));
@@ -123,7 +123,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job08_FieldPointsRechargeForCubic()
+	public void FieldPointsRechargeForCubic()
 	{
 		StartLobby();
 		MainRootUI.mResourceUI.ClickAddFieldPointButton();
@@ -136,7 +136,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job09_HeroLevelsUpWhileHeldUpToTheUserLevel()
+	public void HeroLevelsUpWhileHeldUpToTheUserLevel()
 	{
 		StartLobby();
 		HeroItemUI oCell = MainRootUI.mLobbyUIGObj.transform.FindChild("HeroMenu/HeroList/ScrollView/Grid/0").GetComponent<HeroItemUI>();
@@ -150,7 +150,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job10_EquipAllPutsTheOwnedItemsOnTheHero()
+	public void EquipAllPutsTheOwnedItemsOnTheHero()
 	{
 		LobbyUI oLobby = StartLobby();
 		CharacterData oKnight = GameManager.Instance.mHeroDataList[KNIGHT];
@@ -166,7 +166,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job11_HeroWithAllSlotsFullEnhances()
+	public void HeroWithAllSlotsFullEnhances()
 	{
 		LobbyUI oLobby = StartLobby();
 		CharacterData oKnight = GameManager.Instance.mHeroDataList[KNIGHT];
@@ -181,7 +181,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job12_HeroEvolvesWithHearts()
+	public void HeroEvolvesWithHearts()
 	{
 		LobbyUI oLobby = StartLobby();
 		CharacterData oKnight = GameManager.Instance.mHeroDataList[KNIGHT];
@@ -196,7 +196,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job13_LockedHeroOpensWithHearts()
+	public void LockedHeroOpensWithHearts()
 	{
 		LobbyUI oLobby = StartLobby();
 		CharacterData oArcher = GameManager.Instance.mHeroDataList[ARCHER];
@@ -217,7 +217,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job14_SkillLevelsUpWhileHeldAndShowsItsInfo()
+	public void SkillLevelsUpWhileHeldAndShowsItsInfo()
 	{
 		LobbyUI oLobby = StartLobby();
 		CharacterData oKnight = GameManager.Instance.mHeroDataList[KNIGHT];
@@ -239,7 +239,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job15_StageControlsKeepTheirLimits()
+	public void StageControlsKeepTheirLimits()
 	{
 		LobbyUI oLobby = StartLobby();
 		GameManager oGM = GameManager.Instance;
@@ -263,7 +263,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job16_RewardedAdRechargesFieldPoints()
+	public void RewardedAdRechargesFieldPoints()
 	{
 		LobbyUI oLobby = StartLobby();
 		GameManager oGM = GameManager.Instance;
@@ -279,7 +279,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job17_UserInfoChangesTheIcon()
+	public void UserInfoChangesTheIcon()
 	{
 		LobbyUI oLobby = StartLobby();
 		oLobby.ClickUserInfoButton();
@@ -292,7 +292,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job18_VIPPagesShowEachGrade()
+	public void VIPPagesShowEachGrade()
 	{
 		StartLobby();
 		GameManager.Instance.ShowVIPPopup();
@@ -302,7 +302,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job19_OptionsAreSavedAndApplied()
+	public void OptionsAreSavedAndApplied()
 	{
 		LobbyUI oLobby = StartLobby();
 		oLobby.ClickOptionButton();
@@ -323,7 +323,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void Job20_NoticePage()
+	public void NoticePage()
 	{
 		LobbyUI oLobby = StartLobby();
 		oLobby.ClickNoticeButton();

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2-6 (log in, platform link, exit, restart, refusals) from the first scene, with stubs/Server as a process on
+/// Log in, platform link, exit, restart and refusals from the first scene, with stubs/Server as a process on
 /// free loopback ports (LOGIN_SERVER points the client at it) and each "device" a PlayerPrefs folder of its own.
 /// </summary>
 [Collection("Engine")]
@@ -31,7 +31,7 @@ public class LoginTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job2_RegisterLogInAgainAndIdMessages()
+	public void RegisterLogInAgainAndIdMessages()
 	{
 		StartServerProcess();
 		StartGame("A");
@@ -55,7 +55,7 @@ public class LoginTests : GameSession
 	}
 
 	[Fact]
-	public void Job3_LinkPlatformThenSwitchToTheLinkedAccount()
+	public void LinkPlatformThenSwitchToTheLinkedAccount()
 	{
 		StartServerProcess();
 		StartGame("A");
@@ -77,7 +77,7 @@ public class LoginTests : GameSession
 	}
 
 	[Fact]
-	public void Job4_BackKeyShowsTheExitPopup()
+	public void BackKeyShowsTheExitPopup()
 	{
 		StartGame("A");
 		Engine.PressKey(KeyCode.Escape);
@@ -94,7 +94,7 @@ public class LoginTests : GameSession
 	}
 
 	[Fact]
-	public void Job5_NetworkErrorRestartsToLogin()
+	public void NetworkErrorRestartsToLogin()
 	{
 		StartServerProcess();
 		StartGame("A");
@@ -115,7 +115,7 @@ public class LoginTests : GameSession
 	}
 
 	[Fact]
-	public void Job6_RestartNoticeAnswersUntilTheServerIsBack()
+	public void RestartNoticeAnswersUntilTheServerIsBack()
 	{
 		StartServerProcess();
 		StartGame("A");
@@ -136,7 +136,7 @@ public class LoginTests : GameSession
 	}
 
 	[Fact]
-	public void Job6_RefusalsShowTheirPopups()
+	public void RefusalsShowTheirPopups()
 	{
 		StartServerProcess("--version 2.0.0 --block carol --maintenance");
 		StartGame("A", "1.0.0");

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 44-48 (missions, daily attendance, mail, help and guide, local notifications) from the lobby after a real
+/// Missions, daily attendance, mail, help and guide, and local notifications from the lobby after a real
 /// login, with stubs/Server as a process on free loopback ports; the operator's mail is typed at its console.
 /// </summary>
 [Collection("Engine")]
@@ -52,7 +52,7 @@ public class MissionTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job44_MissionProgressRewardAndMove()
+	public void MissionProgressRewardAndMove()
 	{
 		StartAndLogin("mia");
 		ReportMission("DAILY_ITEM_ENHANCE", "DAILY_GOLD_BUY");
@@ -80,7 +80,7 @@ public class MissionTests : GameSession
 	}
 
 	[Fact]
-	public void Job20_OperatorEventIsListedAndRaisesTheFieldPointMission()
+	public void OperatorEventIsListedAndRaisesTheFieldPointMission()
 	{
 		StartAndLogin("eva");
 		Assert.StartsWith("server: event 100000001 FieldPoint_Notification x3", ServerCommand("event 100000001 3 30", "server: "));
@@ -100,7 +100,7 @@ public class MissionTests : GameSession
 	}
 
 	[Fact]
-	public void Job45_DailyAttendanceOncePerDay()
+	public void DailyAttendanceOncePerDay()
 	{
 		StartAndLogin("noa");
 		Assert.True(GameManager.Instance.mbDailyAttendance);
@@ -124,7 +124,7 @@ public class MissionTests : GameSession
 	}
 
 	[Fact]
-	public void Job46_OperatorMailPolledListedAndClaimed()
+	public void OperatorMailPolledListedAndClaimed()
 	{
 		StartAndLogin("ola");
 		Assert.StartsWith("server: mail", ServerCommand("mail ola gold 500", "server: "));
@@ -167,7 +167,7 @@ public class MissionTests : GameSession
 	}
 
 	[Fact]
-	public void Job47_TipsAndTheGuide()
+	public void TipsAndTheGuide()
 	{
 		StartAndLogin("pia");
 		// The lobby prefab's TipUI markers and the help overlay's hidden parts, as the scene holds them.
@@ -225,7 +225,7 @@ public class MissionTests : GameSession
 	}
 
 	[Fact]
-	public void Job48_LocalNotificationsWhenFocusIsLost()
+	public void LocalNotificationsWhenFocusIsLost()
 	{
 		StartAndLogin("uma");
 		lock(AndroidJavaObject.Calls)

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 27-32 (campaign, arena, ranking, daily dungeon, expedition): each account logs in from the first scene to the
+/// Campaign, arena, ranking, daily dungeon and expedition: each account logs in from the first scene to the
 /// lobby against the server stand-in, then opens the mode's screen and runs it through its own methods.
 /// </summary>
 [Collection("Engine")]
@@ -64,7 +64,7 @@ public class ModeTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job27_CampaignSweepsOnceAndManyTimesAndCountsHardTries()
+	public void CampaignSweepsOnceAndManyTimesAndCountsHardTries()
 	{
 		StartServer();
 		LogIn("sweeper");
@@ -132,7 +132,7 @@ public class ModeTests : GameSession
 	}
 
 	[Fact]
-	public void Job28to30_ArenaOpponentDefenceDeckFightResultAndRanking()
+	public void ArenaOpponentDefenceDeckFightResultAndRanking()
 	{
 		StartServer();
 		LogIn("defender");
@@ -163,7 +163,7 @@ public class ModeTests : GameSession
 		Assert.Equal(2, Popup<UserDeckPopupUI>("UserDeck").mBattleHeroDataList.Count);
 		Popup<UserDeckPopupUI>("UserDeck").ClickCloseButton();
 
-		// Job 29: the fight against the defence deck, won, pays the win gold and hero exp of my rank.
+		// The fight against the defence deck, won, pays the win gold and hero exp of my rank.
 		int iGold = oGM.miGold;
 		ArenaRewardData oReward = oGM.mArenaRewardTable.GetByRank(oArena.mArenaInfo.miMyRank);
 		oArena.Battle(iOpponent);
@@ -178,7 +178,7 @@ public class ModeTests : GameSession
 		Assert.Equal("4/5", Label(oArena.mMainGObj, "ArenaPoint/ArenaPointLabel"));
 		Assert.Equal(1, oArena.mArenaInfo.miMyRank);
 
-		// Job 28: buying the day's arena points back (POINT_RECHARGE with MainKind.BUY_ARENA_POINT).
+		// Buying the day's arena points back (POINT_RECHARGE with MainKind.BUY_ARENA_POINT).
 		GiveCubic("attacker", 100);
 		oArena.ClickRechargeArenaPoint();
 		WaitReplies();
@@ -188,7 +188,7 @@ public class ModeTests : GameSession
 		Assert.Equal("5/5", Label(oArena.mMainGObj, "ArenaPoint/ArenaPointLabel"));
 		Assert.Equal(1, oArena.mArenaInfo.miArenaPointRechargeCount);
 
-		// Job 30: the rankings, a page past the end rolled back, and a user's deck from a row.
+		// The rankings, a page past the end rolled back, and a user's deck from a row.
 		oArena.ClickViewRankButton();
 		RankingPopupUI oRanking = Popup<RankingPopupUI>("Ranking");
 		RunUntil(() => oRanking.mMainGObj.activeSelf, "the arena ranking");
@@ -207,7 +207,7 @@ public class ModeTests : GameSession
 	}
 
 	[Fact]
-	public void Job31_DailyDungeonOnItsDayFightAndPoints()
+	public void DailyDungeonOnItsDayFightAndPoints()
 	{
 		StartServer();
 		LogIn("delver");
@@ -232,7 +232,7 @@ public class ModeTests : GameSession
 	}
 
 	[Fact]
-	public void Job32_ExpeditionCastleFightKeepsHPAndResets()
+	public void ExpeditionCastleFightKeepsHPAndResets()
 	{
 		StartServer();
 		LogIn("keeper");

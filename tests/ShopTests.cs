@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 39-41 (shops, the cubic purchase, treasure boxes) from the lobby after a login, with stubs/Server run in this
+/// Shops, the cubic purchase and treasure boxes from the lobby after a login, with stubs/Server run in this
 /// process on free loopback ports, so that a test may put its own store and receipt check in place of the stand-ins'.
 /// </summary>
 [Collection("Engine")]
@@ -65,7 +65,7 @@ public class ShopTests : GameSession
 	#endregion
 
 	[Fact]
-	public void Job39_ShopListBuyOnceReloadGoldShopAndPrompts()
+	public void ShopListBuyOnceReloadGoldShopAndPrompts()
 	{
 		Account oAccount = StartRich("shopper", 100000, 100);
 		GameManager oGM = GameManager.Instance;
@@ -137,7 +137,7 @@ public class ShopTests : GameSession
 	}
 
 	[Fact]
-	public void Job40_CubicPurchaseEndsUnpaidUnlessTheStoreAndPayServerAreSetToPaid()
+	public void CubicPurchaseEndsUnpaidUnlessTheStoreAndPayServerAreSetToPaid()
 	{
 		Account oAccount = StartRich("buyer", 0, 5);
 		GameManager oGM = GameManager.Instance;
@@ -184,7 +184,7 @@ public class ShopTests : GameSession
 	}
 
 	[Fact]
-	public void Job41_TreasureBoxesFreeAndPaidOneOrElevenWithAHero()
+	public void TreasureBoxesFreeAndPaidOneOrElevenWithAHero()
 	{
 		Account oAccount = StartRich("opener", 5000, 1000);
 		GameManager oGM = GameManager.Instance;

@@ -167,7 +167,7 @@ static class Program
 	#endregion
 
 	#region Prefab rows
-	/// <summary>The rows that screens' prefabs hold and the code only fills (DESIGN.md, scenes and prefabs, rule 6): the prefab (a Resources path, or
+	/// <summary>The rows that screens' prefabs hold and the code only fills: the prefab (a Resources path, or
 	/// "SCENE PATH#Component.field" for a prefab that a scene object holds), the list in it, the rows' count (from the code and the tables), and each
 	/// row's parts "Part:Component" (no Part: the row itself; no Component: a blank part). Rows are named by their index, as GetChild makes them.</summary>
 	static readonly string[] saPrefabRows = {
