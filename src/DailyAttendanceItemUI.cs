@@ -47,7 +47,7 @@ public class DailyAttendanceItemUI : UIReuseScrollViewCell
 		}
 
 		// 현재 받아야할 보상인지 체크.
-		if(GameManager.Instance.mbDailyAttendance && miIndex == GameManager.Instance.miDailyAttendanceCount)
+		if(GameManager.Instance.mbDailyAttendance && oDailyAttendanceItemCellData.miIndex == GameManager.Instance.miDailyAttendanceCount)
 		{
 			Macro.SetActive(gameObject, "Select", true);
 		}

@@ -339,8 +339,7 @@ public class StatusEffectData
         oStatusEffectData.mfApplyTimeGrowth = mfApplyTimeGrowth;
         oStatusEffectData.meStatusType = meStatusType;
 
-        oStatusEffectData.miStatusValue = miStatusValue;
-        oStatusEffectData.miStatusValueGrowth = miStatusValueGrowth;
+        oStatusEffectData.mSB.Set(mSB);
 
         return oStatusEffectData;
     }

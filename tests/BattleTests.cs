@@ -111,6 +111,12 @@ public class BattleTests : GameSession
 		MethodInfo oGetTargets = typeof(Character).GetMethod("GetTargetCharacterList", BindingFlags.Instance | BindingFlags.NonPublic);
 		List<Character> aTarget = (List<Character>)oGetTargets.Invoke(oHero, new object[] { new List<Character>(aHero), TargetType.MinHP, 1 });
 		Assert.Same(aHero[1], aTarget[0]);
+
+		// A status effect's copy keeps the fractions of its value and growth.
+		StatusEffectData oSEData = new StatusEffectData();
+		oSEData.mdStatusValue = 1.5;
+		oSEData.mdStatusValueGrowth = 0.5;
+		Assert.Equal(oSEData.GetStatusValue(3), oSEData.Copy().GetStatusValue(3));
 	}
 
 	[Fact]

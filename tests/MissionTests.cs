@@ -107,7 +107,10 @@ public class MissionTests : GameSession
 		MainRootUI.mLobbyUI.ClickDailyAttendanceButton();
 		WaitReplies();
 		Assert.InRange(GameManager.Instance.mDailyAttendanceTable.GetCount(), 28, 31);
-		DailyAttendanceItemUI oToday = Array.Find(Find("/UI Root/DailyAttendance").GetComponentsInChildren<DailyAttendanceItemUI>(), o => o.miIndex == 0);
+		DailyAttendanceItemUI[] aCell = Find("/UI Root/DailyAttendance").GetComponentsInChildren<DailyAttendanceItemUI>();
+		// Only today's reward is marked.
+		Assert.Equal(new[] { 0 }, Array.ConvertAll(Array.FindAll(aCell, o => o.transform.FindChild("Select").gameObject.activeSelf), o => o.miIndex));
+		DailyAttendanceItemUI oToday = Array.Find(aCell, o => o.miIndex == 0);
 		oToday.ClickItem();
 		WaitReplies();
 		RewardPopupUI oReward = GameManager.Instance.GetTopUIPopup("_Top") as RewardPopupUI;
